@@ -5,8 +5,6 @@ using CimToolsUtilities.Log;
 using CimContextor.Validator.Common;
 using CimContextor.Validator.Error;
 using static CimContextor.Validator.ModelValidator;
-using static CimContextor.Validator.Transformer.OverrideRuleManager;
-using CimContextor.Validator.Transformer;
 using System.Linq;
 using System;
 
@@ -47,18 +45,18 @@ namespace CimContextor.Validator {
             if (!IsAssocKind(conn)) return true;
             // A CIM association is valid only with no direction; any explicit direction falls
             // through to the error below.
-            if ((modelValidator.GetAssocNature(conn) == Nature.CIM) && conn.Direction == UmlConnectorDirection.UNDEFINED)  // connector CIM without direction
+            if ((modelValidator.GetAssocNature(conn) == Nature.CIM) && conn.Direction == UmlConnectorDirection.UNSPECIFIED)  // connector CIM without direction
                 return true;
             // Holds only when a direction is set and at least one end is public, according to the
             // validator.
-            bool publicEndExists = conn.Direction != UmlConnectorDirection.UNDEFINED &&
+            bool publicEndExists = conn.Direction != UmlConnectorDirection.UNSPECIFIED &&
                 modelValidator.IsAtLeastOneConnectorEndPublic(conn);                           // with direction and at least one public end
 
             // An IEC61850 association passes only if it is not bidirectional and no public end has
             // a direction. Every other case, including any nature other than CIM or IEC61850,
             // reports AS001.
             if (modelValidator.GetAssocNature(conn) == Nature.IEC61850  &&
-                conn.Direction != UmlConnectorDirection.SOURCE_BID &&                          // IEC61850 with unspecified direction    
+                conn.Direction != UmlConnectorDirection.BI_DIRECTIONAL &&                          // IEC61850 with unspecified direction    
                 !publicEndExists) return true;
 
             message = "Connector (" + client.Name + "/" + supplier.Name + ") with invalid explicit direction.";

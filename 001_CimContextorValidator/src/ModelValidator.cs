@@ -1441,15 +1441,15 @@ namespace CimContextor.Validator
         public bool IsAtLeastOneConnectorEndPublic(MemConnector conn)
         {
             // Is true when either end is public, even if the other end is not.
-            return (conn.ClientEnd.Visibility == UmlVisibility.Public || conn.SupplierEnd.Visibility == UmlVisibility.Public);
+            return (conn.ClientEnd.Visibility == UmlVisibility.PUBLIC || conn.SupplierEnd.Visibility == UmlVisibility.PUBLIC);
         }
 
         public bool IsConnectorDirectionMismatchForEnds(MemConnector conn)
         {
             // This flags a connector that has no direction set, while at least one of its ends
             // still declares navigability.
-            return (conn.Direction == UmlConnectorDirection.Unspecified)
-            && ((conn.ClientEnd.Navigable != UmlConnectorNavigability.Unspecified) || (conn.SupplierEnd.Navigable != UmlConnectorNavigability.Unspecified));
+            return (conn.Direction == UmlConnectorDirection.UNSPECIFIED)
+            && ((conn.ClientEnd.Navigable != UmlConnectorNavigability.UNSPECIFIED) || (conn.SupplierEnd.Navigable != UmlConnectorNavigability.UNSPECIFIED));
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using CimToolsUtilities.SQLLoader;
-using CimToolsUtilities.EA;
 using CimToolsUtilities.Log;
 using CimContextor.Validator.Error;
 using CimContextor.Validator.Common;
