@@ -246,13 +246,13 @@ namespace CimContextor.Validator
                     {
                         // check type
                         MemElement type = null;
-                        // Only attributes whose type resolves to a repository element are
-                        // classified, and only those receive an entry in attributeKindDic.
                         if (attr.ClassifierID > 0)
                         {
                             type = memoryRepository.GetMemElementById(attr.ClassifierID);
                         }
-                        if (type != null)
+                        // Untyped attributes (literals) are classified too. Only an attribute whose
+                        // classifier is missing is left out; it is reported as inconsistent.
+                        if (type != null || attr.ClassifierID <= 0)
                         {
                             AttributeKind kind = DetermineAttributeKind(elem, type, attr);
                             if (kind == null || kind == AttributeKind.NONE)

@@ -1822,19 +1822,19 @@ namespace CimToolsUtilities.SQLLoader
 
 
         /// <summary>
-        /// This follows GetSubClasses recursively and collects the attributes of every descendant,
+        /// This follows GetSuperClasses recursively and collects the attributes of every ancestor,
         /// depth first. A cycle in the generalizations would recurse without end.
         /// </summary>
         public List<MemAttribute> GetInheritedAttributes(MemElement elem)
         {
-            List<MemAttribute> children = new List<MemAttribute>();
+            List<MemAttribute> parents = new List<MemAttribute>();
 
-            foreach (MemElement clazz in elem.GetSubClasses())
+            foreach (MemElement clazz in elem.GetSuperClasses())
             {
-                children.AddRange(clazz.Attributes);
-                children.AddRange(GetInheritedAttributes(clazz));
+                parents.AddRange(clazz.Attributes);
+                parents.AddRange(GetInheritedAttributes(clazz));
             }
-            return children;
+            return parents;
         }
 
 
@@ -1878,7 +1878,8 @@ namespace CimToolsUtilities.SQLLoader
         public MemAttribute GetSiblingToMoveAfter(MemAttribute attr)
         {
             // Process moveAfter tagged values also.
-            string moveAfter = attr.GetTaggedValues()[TAG_moveAfter];
+            string moveAfter;
+            attr.GetTaggedValues().TryGetValue(TAG_moveAfter, out moveAfter);
             // The owner is null when ParentID is not a loaded element, and FindAttributes then
             // throws on elem.Attributes.
             MemElement owner = GetMemElementById(attr.ParentID);
