@@ -271,11 +271,15 @@ namespace CimContextor.Validator.Configuration
         /// <summary>
         /// Resolves every comma-separated package name in the package-valued settings to a model
         /// package and returns the first name that cannot be found, or null when all are found.
-        /// Lists filled before the failing name keep what was added, and running it again appends
-        /// duplicates because the lists are never cleared.
+        /// The lists are emptied first, so each run holds only its own packages; lists filled
+        /// before the failing name keep what was added.
         /// </summary>
         public string CheckParamValuesForExistence(MemoryRepository memRepo)
         {
+            foreach (List<MemPackage> packages in packageParamValues.Values)
+            {
+                packages.Clear();
+            }
             foreach (KeyValuePair<string, string> entry in configItems)
             {
                 // check if param is valid

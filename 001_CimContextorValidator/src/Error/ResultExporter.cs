@@ -14,12 +14,13 @@ namespace CimContextor.Validator.Error
 
         /// <summary>
         /// Writes a header and then one line per finding as UTF-8 with "\n" line endings, and
-        /// reports success even when the write failed.
+        /// reports success only when the write succeeded.
         /// </summary>
         public void Export(List<ResultCode> resultCodes, string fileName, string delimName)
         {
             char delim = this.GetDelim(delimName);
             FileStream fs = null;
+            bool exported = false;
             try {
                 fs = File.Create(fileName);
                 char[] text = ("Code" + delim + "Severity" + delim + "Message\n").ToCharArray();
@@ -33,7 +34,7 @@ namespace CimContextor.Validator.Error
                     bytes = Encoding.UTF8.GetBytes(text);
                     fs.Write(bytes, 0, bytes.Length);
                 }
-
+                exported = true;
             }
             catch (System.Exception e)
             {
@@ -49,7 +50,8 @@ namespace CimContextor.Validator.Error
                     fs.Close();
             }
 
-            MessageBox.Show("Report successfully exported.");
+            if (exported)
+                MessageBox.Show("Report successfully exported.");
         }
 
         /// <summary>

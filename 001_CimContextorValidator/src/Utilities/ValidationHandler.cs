@@ -47,9 +47,8 @@ namespace CimContextor.Validator.Utilities
             this._valManager.SetBackgroundWorker(worker);
             if (!this._valManager.LoadValidators())
             {
-                // A failed validator load still counts as completed, so the report or the "no
-                // errors" message is shown anyway.
-                this._isCompleted = true;
+                // A failed validator load is not complete, so no report is shown.
+                this._isCompleted = false;
             }
             else 
                 this._isCompleted = this._valManager.Validate();

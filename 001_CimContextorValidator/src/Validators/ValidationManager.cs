@@ -17,10 +17,10 @@ namespace CimContextor.Validator.Validators
         private BackgroundWorker worker;
 
         /// <summary>
-        /// Progress grows by this much before each validator; six validators reach 6 × 17 = 102,
+        /// Progress grows by this much before each validator; six validators reach 6 × 16 = 96,
         /// and the final report sets the value to 100.
         /// </summary>
-        public const int STEP = 17;
+        public const int STEP = 16;
 
         Logger _logger = new Logger();
         List<BaseValidator> validators = null;
