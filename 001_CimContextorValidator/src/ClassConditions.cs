@@ -139,8 +139,7 @@ namespace CimContextor.Validator
         }
 
         /// <summary>
-        /// CL005: the test fails only when there are 0 literals, so an enumeration with exactly 1
-        /// literal passes. The message text speaks of fewer than 2.
+        /// CL005: an enumeration with fewer than 2 literals fails.
         /// </summary>
         public bool EnumClassWithMoreThanOneLiteral(MemElement elem)
         {
@@ -151,7 +150,7 @@ namespace CimContextor.Validator
                 !modelValidator.IsElemConditionEnumeration(elem)
                )
             {
-                if (elem.Attributes.Count < 1)
+                if (elem.Attributes.Count < 2)
                 {
                     message = "Enumeration class '" + Util.GetQualifiedName(elem) +
                                          "' has less than 2 literals.";
@@ -164,8 +163,8 @@ namespace CimContextor.Validator
         }
 
         /// <summary>
-        /// CL006: fails when there are 0 or 1 literals, so 2 literals pass. Condition enumerations
-        /// are not excluded here, unlike CL005 and CL007.
+        /// CL006: fails when there are fewer than 3 literals. Condition enumerations are not
+        /// excluded here, unlike CL005 and CL007.
         /// </summary>
         public bool EnumClassWithMoreThanTwoLiterals(MemElement elem)
         {
@@ -173,7 +172,7 @@ namespace CimContextor.Validator
             if (modelValidator.IsEnumeratedType(elem) &&
                 !modelValidator.IsElemAbbreviationEnumeration(elem))
             {
-                if (elem.Attributes.Count < 2)
+                if (elem.Attributes.Count < 3)
                 {
                     message = "Enumeration class '" + Util.GetQualifiedName(elem) +
                                          "' has less than 3 literals.";
@@ -286,11 +285,7 @@ namespace CimContextor.Validator
         public bool ClassWithoutDuplicateInheritedAttributeNames(MemElement elem)
         {
             _logger.Debug("Run CL011.");
-            List<MemAttribute> attrs = elem.Attributes;
-            // AddRange appends to the list returned by elem.Attributes itself, not to a copy. If
-            // that property hands back the element's own list, each run adds the inherited
-            // attributes to the element, and a second call sees them twice.
-            attrs.AddRange(elem.GetInheretedAttributes());
+            List<MemAttribute> attrs = elem.GetInheretedAndOwnAttributes();
             Dictionary<string, List<MemAttribute>> attrNameDuplicates = ModelValidator.CollectDuplicateNames(attrs);
             if (attrNameDuplicates.Count <= 0)
             {
@@ -323,8 +318,6 @@ namespace CimContextor.Validator
             List<MemElement> superClasses = elem.GetAllSuperClasses();
             foreach (MemElement superClass in superClasses)
             {
-                // The same append-in-place applies here to the list returned by
-                // GetOtherSideConnectionEnds.
                 otherSideEnds.AddRange(superClass.GetOtherSideConnectionEnds());
             }
             Dictionary<string, List<MemConnectorEnd>> assocEndRoleNameDuplicates = ModelValidator.CollectDuplicateNames(otherSideEnds);
@@ -434,25 +427,24 @@ namespace CimContextor.Validator
         }
 
         /// <summary>
-        /// CL018: each subclass's package owner must be among the owners allowed for this element's
-        /// owner. The loop walks subclasses even though the message speaks of a super class. Any
-        /// one disallowed subclass fails the check.
+        /// CL018: each superclass's package owner must be among the owners allowed for this
+        /// element's owner. Any one disallowed superclass fails the check.
         /// </summary>
         public bool ClassWithSuperclassFromAllowedOwnerOnly(MemElement elem)
         {
             _logger.Debug("Run CL018.");
             OwningWg elemPkgOwner = modelValidator.GetPackageOwnerDic()[elem.ContainingPackage.PackageID];
             HashSet<OwningWg> allowedOtherEndOwners = elemPkgOwner.GetAllowedOtherEndOwners();
-            List<MemElement> invalidSubClasses = new List<MemElement>();
-            foreach (MemElement subClass in elem.GetSubClasses())
+            List<MemElement> invalidSuperClasses = new List<MemElement>();
+            foreach (MemElement superClass in elem.GetSuperClasses())
             {
-                OwningWg subClassOwner = modelValidator.GetPackageOwnerDic()[subClass.ContainingPackage.PackageID];
-                if (!allowedOtherEndOwners.Contains(subClassOwner))
+                OwningWg superClassOwner = modelValidator.GetPackageOwnerDic()[superClass.ContainingPackage.PackageID];
+                if (!allowedOtherEndOwners.Contains(superClassOwner))
                 {
-                    invalidSubClasses.Add(subClass);
+                    invalidSuperClasses.Add(superClass);
                 }
             }
-            if (invalidSubClasses.Count > 0)
+            if (invalidSuperClasses.Count > 0)
             {
                 message = "Element '" + Util.GetQualifiedName(elem) + "' has super class from unallowed invalid owner.";
                 resultCode = new ResultCode("CL018", message, Severity.HIGH);
@@ -479,26 +471,22 @@ namespace CimContextor.Validator
 
         /// <summary>
         /// CL020: only a class with a non-blank stereotype is checked. The stereotype must appear
-        /// in every nature's built-in set, because the first set that lacks it fails the check. If
-        /// the map is empty, the check passes.
+        /// in the built-in set of the element's nature.
         /// </summary>
         public bool ClassWithAllowedStereotypeOnly(MemElement elem)
         {
             _logger.Debug("Run CL020.");
             NorberelDictionary<Nature, HashSet<string>> natureBuiltInStereos = UmlStereotype.GetClassBuiltIns();
             if (elem.Type.Equals(UmlTypes.ELEM_CLASS) &&
-                elem.Stereotype != null && elem.Stereotype.Trim().Length > 0 &&
-                natureBuiltInStereos.Count > 0)
+                elem.Stereotype != null && elem.Stereotype.Trim().Length > 0)
             {
-                foreach (HashSet<string> builtInStereos in natureBuiltInStereos.Values)
+                HashSet<string> builtInStereos = natureBuiltInStereos[modelValidator.GetElementNature(elem)];
+                LogAllowedStereotypes(builtInStereos);
+                if (!builtInStereos.Contains(elem.Stereotype))
                 {
-                    LogAllowedStereotypes(builtInStereos);
-                    if (!builtInStereos.Contains(elem.Stereotype))
-                    {
-                        message = "Class " + Util.GetQualifiedName(elem) + " has ìnvalid stereotype '" + elem.Stereotype + "'!";
-                        resultCode = new ResultCode("CL020", message, Severity.HIGH);
-                        return false;
-                    }
+                    message = "Class " + Util.GetQualifiedName(elem) + " has ìnvalid stereotype '" + elem.Stereotype + "'!";
+                    resultCode = new ResultCode("CL020", message, Severity.HIGH);
+                    return false;
                 }
             }
             return true;
@@ -582,15 +570,14 @@ namespace CimContextor.Validator
         }
 
         /// <summary>
-        /// CL024: evaluates the same condition as CL023, a class used as an attribute type that has
-        /// subclasses, under a different code and message.
+        /// CL024: a CIM class used as an attribute type has no superclasses.
         /// </summary>
         public bool CimClassUsedForAttributesAndHasNoSuperclasses(MemElement elem)
         {
             _logger.Debug("Run CL024.");
             if (modelValidator.GetPackageNatureDic()[elem.ContainingPackage.PackageID] != Nature.CIM) return true;
 
-            bool isValid = !(elem.IsUsedAsAttribute && elem.GetSubClasses().Count > 0);
+            bool isValid = !(elem.IsUsedAsAttribute && elem.GetSuperClasses().Count > 0);
             if (!isValid)
             {
                 message = "Element '" + Util.GetQualifiedName(elem) + "' is used for attributes but as superclasses.";
@@ -810,26 +797,18 @@ namespace CimContextor.Validator
         }
 
         /// <summary>
-        /// CL034: a name ending in "s" is treated as plural unless it ends with one of the listed
-        /// exceptions. "Status" and "Bus" pass because of "status" and "bus". "Breakers" fails. The
-        /// matching is case-sensitive.
+        /// CL034: a name ending in "s" is treated as plural unless it ends with one of the singular
+        /// exceptions of ModelValidator.LooksLikePlural. "Status" and "Bus" pass, "Breakers" fails.
         /// </summary>
         public bool CimClassNameIsSingular(MemElement elem)
         {
             _logger.Debug("Run CL034.");
             if (!elem.Type.Equals(TYPE_CLASS)) return true;
 
-            string[] exceptPluralNoun = { "ss", "ous", "ius", "status", "bus", "basis",
-                                      "alias", "dynamics", "series", "gas", "francis",
-                                      "axis", "rans", "diagnosis", "bias" };
             if (modelValidator.GetPackageNatureDic()[elem.ContainingPackage.PackageID] != Nature.CIM) return true;
 
-            if (elem.Name.EndsWith("s"))
+            if (modelValidator.LooksLikePlural(elem.Name))
             {
-                foreach (string exceptEnding in exceptPluralNoun)
-                {
-                    if (elem.Name.EndsWith(exceptEnding)) return true;
-                }
                 message = "Elemet '" + Util.GetQualifiedName(elem) + "' has a name in plural.";
                 resultCode = new ResultCode("CL034", message, Severity.HIGH);
                 return false;
@@ -866,9 +845,8 @@ namespace CimContextor.Validator
         }
 
         /// <summary>
-        /// CL036: a non-abstract 74LN class name may be at most 4 characters long, with no
-        /// upper-case letter after the first, except UML.LLN0. The loop starts at 1 so that the
-        /// first letter may be upper case.
+        /// CL036: a non-abstract 74LN class name may be at most 4 characters long, all of them
+        /// upper-case letters, except UML.LLN0.
         /// </summary>
         public bool Iec61850LNClassesCorrectlyFormedName(MemElement elem)
         {
@@ -888,7 +866,7 @@ namespace CimContextor.Validator
                 }
                 for (int i = 1; i < elem.Name.Length; i++)
                 {
-                    if (char.IsUpper(elem.Name[i]))
+                    if (!char.IsUpper(elem.Name[i]))
                     {
                         if (!elem.Name.Equals(UML.LLN0))
                         {

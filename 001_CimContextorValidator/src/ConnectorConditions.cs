@@ -182,13 +182,13 @@ namespace CimContextor.Validator {
 
 
         /// <summary>
-        /// Unlike the other association checks, this one does not test IsAssocKind, so it also runs
-        /// for dependencies. The indexer throws KeyNotFoundException if either package ID is
-        /// missing from the owner dictionary.
+        /// The indexer throws KeyNotFoundException if either package ID is missing from the owner
+        /// dictionary.
         /// </summary>
         public bool AssociationsWithCorrectSource(MemConnector conn, MemElement client, MemElement supplier)
         {
             const string code = "AS009";
+            if (!IsAssocKind(conn)) return true;
             OwningWg clientWgOwnership = modelValidator.GetPackageOwnerDic()[client.ContainingPackage.PackageID];
             OwningWg supplierWgOwnership = modelValidator.GetPackageOwnerDic()[supplier.ContainingPackage.PackageID];
             // client and source in the same WG -> no violation can occur

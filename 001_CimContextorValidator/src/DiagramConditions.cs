@@ -61,11 +61,10 @@ namespace CimContextor.Validator {
         public bool DiagramWithValidCharacters(MemDiagram diag, MemPackage containingPkg) {
             Nature diagNature = modelValidator.GetDiagramNaure(diag);
 
-            // A missing nature returns false without setting resultCode, so a caller reading it
-            // gets the code from an earlier breach or null.
             if (diagNature == null) {
                 _logger.Error("Nature of diagram " + diag.Name + " not found!");
                 message = "Diagram " + containingPkg.Name + "/" + diag.Name + "'s natuer not found.";
+                resultCode = new ResultCode("DI003", message, Severity.HIGH);
                 return false;
             }
 

@@ -652,7 +652,7 @@ namespace CimContextor.Validator
                 _logger.Debug("VersionClass Check: package = " + elem.ContainingPackage.Name + " class = " + elem.Name
                         + " nature = " + pkgNature);
 
-                expectedName = GetExpectedVersionClassName(pkgNature, elem.Name);
+                expectedName = GetExpectedVersionClassName(pkgNature, elem.ContainingPackage.Name);
                 return elem.Name.Equals(expectedName);
             }
             catch (Exception e)
@@ -804,8 +804,7 @@ namespace CimContextor.Validator
             }
             else
             {
-                // "%" in the format string is replaced by the parent package's name.
-                return name.Equals(UML.DOC_FORMAT_STRING.Replace("%", parent.Name));
+                return name.Equals(String.Format(UML.DOC_FORMAT_STRING, parent.Name));
             }
         }
 
@@ -1339,8 +1338,6 @@ namespace CimContextor.Validator
         {
             MemPackage parent = pack.ContainingPackage;
             if (parent == null) return false;
-            // This builds the expected name with String.Format, so the format string is read with
-            // {0}-style placeholders.
             return pack.Name.Equals(String.Format(UML.DOC_FORMAT_STRING, parent.Name));
         }
 

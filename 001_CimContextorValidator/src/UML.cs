@@ -171,10 +171,9 @@ namespace CimContextor.Validator
         public static string INF_PREFIX = "Inf";
 
         /// <summary>
-        /// This format string uses a %s placeholder rather than .NET's {0}, so string.Format would
-        /// leave it unchanged.
+        /// Name of a package's documentation package; {0} is the package's name.
         /// </summary>
-        public static string DOC_FORMAT_STRING = "Doc%s";
+        public static string DOC_FORMAT_STRING = "Doc{0}";
 
         public static string DetailedDiagrams = "DetailedDiagrams";
     }

@@ -9,7 +9,7 @@ namespace CimToolsUtilities.SQLLoader {
 
 		public long ConnectorEndID { get; set; }
 
-        public String Role { get; set; } = string.Empty;
+        public String Role { get { return base.Name; } set { base.Name = value; } }
 
         public String RoleNote { get; set; } = string.Empty;
 
