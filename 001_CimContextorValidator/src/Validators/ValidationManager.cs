@@ -124,10 +124,9 @@ namespace CimContextor.Validator.Validators
                 this.SetProgress("", step);
                 
                 foreach (BaseValidator validator in validators) {
-                    // An abort returns true just like a completed run, so the caller cannot tell
-                    // the two apart from the return value.
+                    // An aborted run is not complete, so no report is shown for it.
                     if (this.abort) {
-                        return true;
+                        return false;
                     }
 
                     step += STEP;
