@@ -506,7 +506,7 @@ namespace CimContextor.Validator
         {
             _logger.Debug("Run CL021.");
             bool isValid = (modelValidator.GetPackageNatureDic()[elem.ContainingPackage.PackageID] != Nature.CIM ||
-                         !elem.StereotypeEx.Contains(UmlStereotype.OLD_DATATYPE));
+                         !elem.StereotypeEx.Split(',').Contains(UmlStereotype.OLD_DATATYPE));
             if (!isValid)
             {
                 message = "Element '" + Util.GetQualifiedName(elem) + "' has invalid old stereotype " + UmlStereotype.OLD_DATATYPE;
