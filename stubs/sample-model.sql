@@ -129,3 +129,10 @@ INSERT INTO t_objectproperties (PropertyID, Object_ID, Value, Property) VALUES
     (2, 302, 'bar', 'foo'),
     (3, 102, 'WG13', 'owner'),
     (4, 999, 'x', 'orphan');
+
+-- Constraints of an element and of an attribute.
+INSERT INTO t_objectconstraint (Object_ID, "Constraint", Notes, ConstraintType) VALUES
+    (301, 'openOrClosed', 'A switch is open or closed.', 'Invariant');
+
+INSERT INTO t_attributeconstraints (ID, "Constraint", Notes, Type) VALUES
+    (24, 'minIdx', '0', 'Invariant');
