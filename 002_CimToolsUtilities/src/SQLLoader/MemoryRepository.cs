@@ -219,8 +219,6 @@ namespace CimToolsUtilities.SQLLoader
         {
             _logger.Debug("isLocal file: " + _isLocalFile + ", connString: " + _connString);
 
-            dbConnection = new NorberelDbConnection(_isLocalFile, _connString);
-
 			if (_isLocalFile)
 			{
 				quotes = "";
@@ -231,6 +229,9 @@ namespace CimToolsUtilities.SQLLoader
 			}
             try
             {
+                // Created inside the try, so a driver that refuses the connection string is
+                // reported like any other failure to connect.
+                dbConnection = new NorberelDbConnection(_isLocalFile, _connString);
                 dbConnection.Open();
                 if (dbConnection.GetState() != ConnectionState.Open)
                 {
