@@ -69,14 +69,13 @@ sealed class Ui : IDisposable
     {
         SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         // Windows left open by an earlier test are not this test's.
-        shown.UnionWith(Application.OpenForms.Cast<Form>());
-        seen.UnionWith(shown);
+        HashSet<Form> earlier = new HashSet<Form>(Application.OpenForms.Cast<Form>());
         timer.Tick += (sender, e) =>
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 // A window is answered on the tick after it shows, once its own loop runs.
-                if (shown.Add(form)) continue;
+                if (earlier.Contains(form) || shown.Add(form)) continue;
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (text != null)
                 {
