@@ -222,6 +222,11 @@ sealed class ModelDb
             id, "{C" + id + "}", type, "Unspecified", start, end, sourceRole, destRole, "Public", "Public", sourceCard, destCard);
     }
 
+    /// <summary>
+    /// The repository that the last validation loaded.
+    /// </summary>
+    public MemoryRepository Repo { get; private set; }
+
     public MemoryRepository Load()
     {
         MemoryRepository memRepo = new MemoryRepository(null);
@@ -238,7 +243,7 @@ sealed class ModelDb
     {
         using (Ui ui = new Ui())
         {
-            MemoryRepository memRepo = Load();
+            MemoryRepository memRepo = Repo = Load();
             ValidatorConfig config = new ValidatorConfig();
             config.LoadValidatorConfiguration(Env.Repository(Env.SAMPLE_DSN, Env.SampleSettings + moreSettings));
             Assert.Null(config.CheckParamValuesForExistence(memRepo));
