@@ -32,7 +32,8 @@ namespace Host
             ToolStripMenuItem addInMenu = new ToolStripMenuItem(header.TrimStart('-'));
             foreach (string item in (string[])addIn.EA_GetMenuItems(repository, location, header))
             {
-                addInMenu.DropDownItems.Add(item, null, (sender, e) => addIn.EA_MenuClick(repository, location, header, item));
+                // The add-in is called once the menu has closed, as the tool does.
+                addInMenu.DropDownItems.Add(item, null, (sender, e) => BeginInvoke((Action)(() => addIn.EA_MenuClick(repository, location, header, item))));
             }
             MenuStrip menu = new MenuStrip();
             menu.Items.Add(addInMenu);
