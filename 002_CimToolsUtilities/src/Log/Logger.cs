@@ -54,15 +54,7 @@ namespace CimToolsUtilities.Log
 
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                try
-                {
-                    folder = dialog.SelectedPath;
-                }
-                catch (Exception)
-                {
-                    MessageBox.Show("There is no log file to export.");
-                    dialog.Dispose();
-                }
+                folder = dialog.SelectedPath;
 
                 if (folder != null && folder.Length > 0)
                 {
@@ -72,8 +64,15 @@ namespace CimToolsUtilities.Log
                     }
                     
                     // Buffered entries that have not yet been dumped are not part of the copy.
-                    var logData = File.ReadAllText(_fileName);
-                    File.WriteAllText(folder + "ValidationLog.txt", logData);
+                    try
+                    {
+                        var logData = File.ReadAllText(_fileName);
+                        File.WriteAllText(folder + "ValidationLog.txt", logData);
+                    }
+                    catch (Exception)
+                    {
+                        MessageBox.Show("There is no log file to export.");
+                    }
                 }
             }
             dialog.Dispose();
