@@ -32,8 +32,14 @@ namespace Host
             ToolStripMenuItem addInMenu = new ToolStripMenuItem(header.TrimStart('-'));
             foreach (string item in (string[])addIn.EA_GetMenuItems(repository, location, header))
             {
-                // The add-in is called once the menu has closed, as the tool does.
-                addInMenu.DropDownItems.Add(item, null, (sender, e) => BeginInvoke((Action)(() => addIn.EA_MenuClick(repository, location, header, item))));
+                // The add-in is called once the menu has closed, as the tool does. Under Mono a
+                // modal dialog that disposes itself leaves this window disabled, so it is enabled
+                // again when the add-in returns.
+                addInMenu.DropDownItems.Add(item, null, (sender, e) => BeginInvoke((Action)(() =>
+                {
+                    addIn.EA_MenuClick(repository, location, header, item);
+                    Enabled = true;
+                })));
             }
             MenuStrip menu = new MenuStrip();
             menu.Items.Add(addInMenu);
