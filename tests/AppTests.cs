@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -183,11 +184,12 @@ public class AppTests
         ValidateFromMenu(Env.Repository(Env.SAMPLE_DSN, Env.SampleSettings.Replace("log_dir=", "log_dir=" + logDir)));
         Assert.Contains("Run AT001.", File.ReadAllText(log));
 
-        using (Ui ui = new Ui(form =>
+        Action<Form> chooseExportDir = form =>
         {
             ((FolderBrowserDialog)Ui.DialogOf(form)).SelectedPath = exportDir;
             form.DialogResult = DialogResult.OK;
-        }))
+        };
+        using (Ui ui = new Ui(chooseExportDir))
         {
             new Main().EA_MenuClick(null, LOCATION, Main.MENU_HEADER, Main.MENU_EXPORT_LOG);
         }
@@ -196,5 +198,11 @@ public class AppTests
         long logged = new FileInfo(log).Length;
         ValidateFromMenu(Env.Repository(Env.SAMPLE_DSN, Env.SampleSettings));
         Assert.Equal(logged, new FileInfo(log).Length);
+
+        using (Ui ui = new Ui(chooseExportDir))
+        {
+            new Main().EA_MenuClick(null, LOCATION, Main.MENU_HEADER, Main.MENU_EXPORT_LOG);
+            Assert.Equal(new[] { "There is no log file to export." }, ui.Messages);
+        }
     }
 }
