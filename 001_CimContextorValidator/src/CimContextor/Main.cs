@@ -49,8 +49,9 @@ namespace CimContextor
             validatorConfig.LoadValidatorConfiguration(repository);
             // Logging is on only while a log directory is set.
             string logDir = validatorConfig.Get(ValidatorConfig.LOG_DIR);
-            if (!Util.HasContent(logDir)) Logger.GetLogger().Configure(null, 0, false);
-            MemoryRepository memoryRepository = new MemoryRepository(Util.HasContent(logDir) ? Path.Combine(logDir, LOG_FILE) : null);
+            string logFile = Util.HasContent(logDir) ? Path.Combine(logDir, LOG_FILE) : null;
+            if (logFile == null) Logger.GetLogger().Configure(null, 0, false);
+            MemoryRepository memoryRepository = new MemoryRepository(logFile);
             memoryRepository.SetConnectionString(connHandler.IsLocalFile, connHandler.DBConnectionString);
             ValidationManager valManager = new ValidationManager(validatorConfig, memoryRepository);
 
