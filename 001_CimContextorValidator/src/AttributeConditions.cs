@@ -4,7 +4,6 @@ using CimContextor.Validator.Utilities;
 using CimToolsUtilities.Log;
 using CimToolsUtilities.SQLLoader;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace CimContextor.Validator
@@ -24,11 +23,11 @@ namespace CimContextor.Validator
 
         public string message { get; set; }
 
-        private static AttributeKind[] DO_KINDS = { AttributeKind.DO, AttributeKind.SDO, AttributeKind.ENUM_DO, AttributeKind.TRANS_DO, AttributeKind.CTS_DO };
-        private static AttributeKind[] DA_KINDS = { AttributeKind.DA, AttributeKind.PRIM_DA, AttributeKind.PACKED_PRIM_DA, AttributeKind.ENUM_DA,
+        private static HashSet<AttributeKind> DO_KINDS = new HashSet<AttributeKind> { AttributeKind.DO, AttributeKind.SDO, AttributeKind.ENUM_DO, AttributeKind.TRANS_DO, AttributeKind.CTS_DO };
+        private static HashSet<AttributeKind> DA_KINDS = new HashSet<AttributeKind> { AttributeKind.DA, AttributeKind.PRIM_DA, AttributeKind.PACKED_PRIM_DA, AttributeKind.ENUM_DA,
             AttributeKind.PACKED_ENUM_DA, AttributeKind.COMP_DA, AttributeKind.FCDA, AttributeKind.ENUM_FCDA, AttributeKind.PACKED_ENUM_FCDA,
             AttributeKind.PACKED_LIST_FCDA, AttributeKind.COMP_FCDA };
-        private static AttributeKind[] FCDA_KINDS = { AttributeKind.FCDA, AttributeKind.ENUM_FCDA, AttributeKind.PACKED_ENUM_FCDA,
+        private static HashSet<AttributeKind> FCDA_KINDS = new HashSet<AttributeKind> { AttributeKind.FCDA, AttributeKind.ENUM_FCDA, AttributeKind.PACKED_ENUM_FCDA,
             AttributeKind.PACKED_LIST_FCDA, AttributeKind.COMP_FCDA };
 
         /// <summary>
@@ -266,7 +265,12 @@ namespace CimContextor.Validator
             List<string> unallowedTags = modelValidator.GetUnallowedAttributeTagNames(attr);
             if (unallowedTags.Count > 0)
             {
-                message = "Attribute '" + FullName(attr, elem) + "' has invalid tagged values: " + string.Join(",", unallowedTags);
+                string tags = "";
+                foreach (string tag in unallowedTags)
+                {
+                    tags += tags.Length > 0 ? "," + tag : tag;
+                }
+                message = "Attribute '" + FullName(attr, elem) + "' has invalid tagged values: " + tags;
                 resultCode = new ResultCode("AT012", message, Severity.HIGH);
                 return false;
             }
@@ -415,12 +419,16 @@ namespace CimContextor.Validator
             NameDecomposition nmDec = modelValidator.GetNameDecomposition(attr, elem, sortedTerms);
             if (nmDec != null && !nmDec.IsMatched())
             {
-                List<string> unknown = new List<string>();
+                string unknown = "";
                 foreach (NorberelDictionary<string, string> term in nmDec.GetDecomposedTerms())
                 {
-                    if (NameDecomposition.IsUnknown(term)) unknown.AddRange(term.Keys);
+                    if (!NameDecomposition.IsUnknown(term)) continue;
+                    foreach (string key in term.Keys)
+                    {
+                        unknown += unknown.Length > 0 ? "," + key : key;
+                    }
                 }
-                message = "Data object '" + FullName(attr, elem) + "' has unknown abbreviation(s) in its name: " + string.Join(",", unknown);
+                message = "Data object '" + FullName(attr, elem) + "' has unknown abbreviation(s) in its name: " + unknown;
                 resultCode = new ResultCode("AT020", message, Severity.MEDIUM);
                 return false;
             }
@@ -554,7 +562,12 @@ namespace CimContextor.Validator
             Dictionary<string, List<MemAttribute>> duplicates = ModelValidator.CollectDuplicateNames(modelValidator.GetAllAbbrLiterals());
             if (duplicates.Count > 0)
             {
-                message = "Abbreviation literals with duplicate names: " + string.Join(",", duplicates.Keys);
+                string names = "";
+                foreach (string name in duplicates.Keys)
+                {
+                    names += names.Length > 0 ? "," + name : name;
+                }
+                message = "Abbreviation literals with duplicate names: " + names;
                 resultCode = new ResultCode("AT027", message, Severity.HIGH);
                 return false;
             }
@@ -570,7 +583,17 @@ namespace CimContextor.Validator
             List<List<MemAttribute>> duplicates = ModelValidator.CollectDuplicateDescription(modelValidator.GetAllAbbrLiterals());
             if (duplicates.Count > 0)
             {
-                message = "Abbreviation literals with duplicate descriptions: " + string.Join("; ", duplicates.Select(dup => string.Join(",", dup.Select(l => l.Name))));
+                string dups = "";
+                foreach (List<MemAttribute> dup in duplicates)
+                {
+                    string names = "";
+                    foreach (MemAttribute literal in dup)
+                    {
+                        names += names.Length > 0 ? "," + literal.Name : literal.Name;
+                    }
+                    dups += dups.Length > 0 ? "; " + names : names;
+                }
+                message = "Abbreviation literals with duplicate descriptions: " + dups;
                 resultCode = new ResultCode("AT028", message, Severity.MEDIUM);
                 return false;
             }
@@ -583,15 +606,24 @@ namespace CimContextor.Validator
         public bool Iec61850DOAbbreviationLiteralsUsedInDOName()
         {
             _logger.Debug("Run AT029.");
-            List<string> doNames = CollectDataObjects().Select(a => a.Name).ToList();
-            List<string> unused = new List<string>();
+            List<MemAttribute> dataObjects = CollectDataObjects();
+            string unused = "";
             foreach (MemAttribute literal in modelValidator.GetAllAbbrLiterals())
             {
-                if (!doNames.Any(n => n.Contains(literal.Name))) unused.Add(literal.Name);
+                bool used = false;
+                foreach (MemAttribute dataObject in dataObjects)
+                {
+                    if (dataObject.Name.Contains(literal.Name))
+                    {
+                        used = true;
+                        break;
+                    }
+                }
+                if (!used) unused += unused.Length > 0 ? "," + literal.Name : literal.Name;
             }
-            if (unused.Count > 0)
+            if (unused.Length > 0)
             {
-                message = "Abbreviation literals used in no data object name: " + string.Join(",", unused);
+                message = "Abbreviation literals used in no data object name: " + unused;
                 resultCode = new ResultCode("AT029", message, Severity.LOW);
                 return false;
             }
@@ -604,14 +636,26 @@ namespace CimContextor.Validator
         public bool Iec61850DOAttributesWithSameNameAndIdenticalType()
         {
             _logger.Debug("Run AT030.");
-            List<string> badNames = new List<string>();
-            foreach (var sameName in CollectDataObjects().GroupBy(a => a.Name))
+            List<MemAttribute> dataObjects = CollectDataObjects();
+            List<string> names = new List<string>();
+            string badNames = "";
+            foreach (MemAttribute dataObject in dataObjects)
             {
-                if (sameName.Select(a => a.ClassifierID).Distinct().Count() > 1) badNames.Add(sameName.Key);
+                // Each name is checked once, at its first data object, against all the others.
+                if (names.Contains(dataObject.Name)) continue;
+                names.Add(dataObject.Name);
+                foreach (MemAttribute other in dataObjects)
+                {
+                    if (other.Name == dataObject.Name && other.ClassifierID != dataObject.ClassifierID)
+                    {
+                        badNames += badNames.Length > 0 ? "," + dataObject.Name : dataObject.Name;
+                        break;
+                    }
+                }
             }
-            if (badNames.Count > 0)
+            if (badNames.Length > 0)
             {
-                message = "Data objects with the same name but different types: " + string.Join(",", badNames);
+                message = "Data objects with the same name but different types: " + badNames;
                 resultCode = new ResultCode("AT030", message, Severity.HIGH);
                 return false;
             }
@@ -627,7 +671,10 @@ namespace CimContextor.Validator
             foreach (MemElement elem in memRepo.GetMemElements())
             {
                 if (!modelValidator.packageIDsInScope.Contains(elem.ContainingPackage.PackageID)) continue;
-                dataObjects.AddRange(elem.Attributes.Where(a => DO_KINDS.Contains(GetKind(a))));
+                foreach (MemAttribute attr in elem.Attributes)
+                {
+                    if (DO_KINDS.Contains(GetKind(attr))) dataObjects.Add(attr);
+                }
             }
             return dataObjects;
         }
