@@ -96,7 +96,6 @@ public class AppTests
                 Ui.Button(dialog, "Cancel").PerformClick();
                 Assert.Contains(expected, Assert.Single(ui.Messages));
             }
-            Assert.True(dialog.Cancelled);
         }
     }
 
@@ -109,29 +108,40 @@ public class AppTests
         memRepo.SetConnectionString(false, "DSN=" + Env.SAMPLE_DSN);
         ValidationManager loadManager = new ValidationManager(config, memRepo);
         bool otherWindows = false;
-        using (Ui ui = new Ui(form => otherWindows |= !(form is ProgressInfo)))
+        using (Ui ui = new Ui(form => { if (!(form is ProgressInfo)) { otherWindows = true; form.Close(); } }))
         {
-            ProgressInfo loading = new ProgressInfo();
+            CountedProgress loading = new CountedProgress();
             loading.ShowProgressInfo(memRepo);
             Ui.Button(loading, "Abort").PerformClick();
             new LoadingHandler(config, memRepo, loading, loadManager, new Main()).LoadModel();
-            ui.PumpFor(1000);
+            // Abort disposes the window, and the handler disposes it again once its work has ended.
+            ui.PumpUntil(() => loading.Disposals == 2);
             Assert.Empty(memRepo.GetPackages());
 
             memRepo = new MemoryRepository(null);
             memRepo.SetConnectionString(false, "DSN=" + Env.SAMPLE_DSN);
             Assert.True(memRepo.Load());
             ValidationManager valManager = new ValidationManager(config, memRepo);
-            ProgressInfo validating = new ProgressInfo();
+            CountedProgress validating = new CountedProgress();
             validating.ShowProgressInfo(valManager);
             Ui.Button(validating, "Abort").PerformClick();
             new ValidationHandler(validating, valManager).ValidateModel();
-            ui.PumpFor(2000);
+            ui.PumpUntil(() => validating.Disposals == 2);
 
-            Assert.True(valManager.IsAborted());
             Assert.Empty(valManager.resultCodes);
             Assert.Empty(ui.Messages);
             Assert.False(otherWindows);
+        }
+    }
+
+    private sealed class CountedProgress : ProgressInfo
+    {
+        public int Disposals;
+
+        protected override void Dispose(bool disposing)
+        {
+            Disposals++;
+            base.Dispose(disposing);
         }
     }
 

@@ -234,7 +234,7 @@ public class LoaderTests
         Assert.Null(config.CheckParamValuesForExistence(memRepo));
         ValidationManager valManager = new ValidationManager(config, memRepo);
         bool otherWindows = false;
-        using (Ui ui = new Ui(form => otherWindows |= !(form is ProgressInfo)))
+        using (Ui ui = new Ui(form => { if (!(form is ProgressInfo)) { otherWindows = true; form.Close(); } }))
         {
             ProgressInfo progInfo = new ProgressInfo();
             progInfo.ShowProgressInfo(valManager);

@@ -21,13 +21,7 @@ public class RuleTests
     {
         List<ResultCode> findings = new ModelDb().Validate();
 
-        findings.Flags("AT012", new[] { "Switch.normalOpen' has invalid tagged values: unit" }, new string[0]);
         findings.Flags("AT013", new[] { "XSWI.Pos'" }, new[] { "XCBR.OpCnt'" });
-        findings.Flags("AT021", new[] { "PowerTransformer.Windings'" }, new[] { "UnitSymbol.VA'" });
-        findings.Flags("AT022", new[] { "PowerTransformer.Windings'" }, new string[0]);
-        findings.Flags("AT023", new[] { "Breaker.breakerRating'" }, new string[0]);
-        findings.Flags("AT024", new[] { "AbbreviatedDataObjectNames.rs'" }, new[] { "AbbreviatedDataObjectNames.Pos'" });
-        findings.Flags("AT025", new[] { "XCBR.rsCnt'" }, new[] { "XCBR.OpCnt'" });
         Assert.Equal(new[] { "Abbreviation literals with duplicate descriptions: Pos,Blk" }, findings.Of("AT028"));
         Assert.Equal(new[] { "Abbreviation literals used in no data object name: Ang" }, findings.Of("AT029"));
         Assert.Equal(new[] { "Data objects with the same name but different types: Pos" }, findings.Of("AT030"));
@@ -49,7 +43,7 @@ public class RuleTests
         findings.Flags("AT001", new[] { "ColourKind.green'" }, new[] { "ColourKind.red'" });
         findings.Flags("AT009", new[] { "Switch.colour'" }, new[] { "ColourKind.red'" });
         findings.Flags("AT020", new[] { "XCBR.BlkOpn' has unknown abbreviation(s) in its name: n" }, new[] { "XCBR.OpCnt'", "XCBR.Pos'" });
-        findings.Flags("AT024", new[] { ".rs'" }, new[] { ".ppm'" });
+        findings.Flags("AT024", new[] { "AbbreviatedDataObjectNames.rs'" }, new[] { "AbbreviatedDataObjectNames.Pos'", ".ppm'" });
     }
 
     [Fact]
@@ -87,7 +81,7 @@ public class RuleTests
         List<ResultCode> findings = db.Validate();
 
         findings.Flags("AT008", new[] { "Switch.oddRating' has invalid stereotype 'odd'" }, new[] { "Switch.oldRating'" });
-        findings.Flags("AT012", new[] { "Switch.normalOpen'" }, new[] { "Switch.oldRating'" });
+        findings.Flags("AT012", new[] { "Switch.normalOpen' has invalid tagged values: unit" }, new[] { "Switch.oldRating'" });
         findings.Flags("AT010", new[] { "Switch.other' has class 'Breaker'" }, new[] { "Switch.normalOpen'" });
         findings.Flags("AT011", new[] { "Breaker.relay' has informative type 'Relay'" }, new[] { "Switch.other'" });
         findings.Flags("AT026", new[] { "Switch.status' has type 'SPS' from unallowed owner WG10" }, new[] { "Switch.normalOpen'", "Breaker.relay'" });
@@ -108,7 +102,7 @@ public class RuleTests
         findings.Flags("AT014", new[] { "Switch.openFlag'" }, new[] { "Switch.normalOpen'" });
         findings.Flags("AT015", new[] { "Switch.rated_value'" }, new[] { "Switch.openFlag'" });
         findings.Flags("AT016", new[] { "XCBR.Beh y'" }, new[] { "XCBR.Beh_x'" });
-        findings.Flags("AT021", new[] { "StateKind.Open'" }, new[] { "StateKind.closed'", "UnitMultiplier.M'" });
+        findings.Flags("AT021", new[] { "PowerTransformer.Windings'", "StateKind.Open'" }, new[] { "StateKind.closed'", "UnitMultiplier.M'" });
         findings.Flags("AT022", new[] { "PowerTransformer.Windings'" }, new[] { "StateKind.status'", "Switch.openFlag'" });
         findings.Flags("AT023", new[] { "Breaker.breakerRating'" }, new[] { "Switch.openFlag'" });
     }
@@ -133,7 +127,6 @@ public class RuleTests
         findings.Flags("AT018", new[] { "MV.mag'" }, new[] { "MV.cVal'", "MV.Inst'" });
         findings.Flags("AT025", new[] { "XCBR.rsCnt' does not start", "MV.Inst' starts with an upper-case letter" }, new[] { "XCBR.OpCnt'", "MV.mag'", "MV.T'" });
         Assert.Equal(new[] { "Abbreviation literals with duplicate names: Pos" }, findings.Of("AT027"));
-        Assert.Equal(new[] { "Abbreviation literals with duplicate descriptions: Pos,Blk" }, findings.Of("AT028"));
     }
 
     [Fact]
