@@ -227,6 +227,14 @@ public class RuleTests
     }
 
     [Fact]
+    public void OperationReturnTypeOutsideTheModelIsReported()
+    {
+        ModelDb db = new ModelDb().Insert("t_operation", "Object_ID, OperationID, ea_guid, Name, Scope, Type, ReturnArray, Classifier, IsStatic, Abstract, IsLeaf",
+            ModelDb.SWITCH, 2, "{O2}", "trip", "Public", "Relay", false, "999", false, false, 0);
+        db.Validate().Flags("OP004", new[] { "Switch.trip()" }, new[] { "Switch.operate()" });
+    }
+
+    [Fact]
     public void DiagramOfUnknownNatureIsReported()
     {
         DiagramConditions conds = new DiagramConditions(new MemoryRepository(null), new ModelValidator(new ValidatorConfig(), new MemoryRepository(null)));

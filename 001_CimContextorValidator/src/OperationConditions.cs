@@ -193,19 +193,19 @@ namespace CimContextor.Validator
                 return true;
             }
 
-            // Throws if the ID is not numeric; GetMemElementById is then expected to find it,
-            // unlike in OP005, which first checks the dictionary.
+            // Throws if the ID is not numeric. A return type whose ID is not in the memory
+            // repository counts as defined outside the model and fails the rule, as in OP005.
             var classifierIDLong = long.Parse(classifierID);
             MemElement elemClassifier = memRepo.GetMemElementById(classifierIDLong);
 
-            MemPackage packageClassifier = modelValidator.GetModel(elemClassifier.ContainingPackage);
+            MemPackage packageClassifier = elemClassifier == null ? null : modelValidator.GetModel(elemClassifier.ContainingPackage);
 
             MemElement elemOp = memRepo.GetMemElementById(op.ParentID);
             MemPackage packageOp = modelValidator.GetModel(elemOp.ContainingPackage);
 
             // The same model is judged by the package GetModel resolves for each element, not by
             // the directly containing package.
-            if (packageOp.PackageID != packageClassifier.PackageID)
+            if (packageClassifier == null || packageOp.PackageID != packageClassifier.PackageID)
             {
                 message = "Operation " + parent.Name + "." + op.Name + "() has invalid return type.";
                 resultCode = new ResultCode("OP004", message, Severity.HIGH);
