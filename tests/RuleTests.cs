@@ -215,14 +215,17 @@ public class RuleTests
     }
 
     [Fact]
-    public void AssociationSourceRuleSkipsDependencies()
+    public void AssociationSourceRuleSkipsDependenciesAndFollowsTheAssociationOwner()
     {
         ModelDb db = new ModelDb()
             .Connector(101, "Association", ModelDb.SWITCH, ModelDb.SPS, sourceRole: "Switches", destRole: "Sps", sourceCard: "0..*", destCard: "0..1")
-            .Connector(102, "Dependency", 302, 702);
-        List<ResultCode> findings = db.Validate();
+            .Connector(102, "Dependency", 302, 702)
+            .Package(20, 1, "Ext").Class(E + 1, 20, "ExtNode").Package(21, 1, "IEC62325").Class(E + 2, 21, "Market")
+            .Connector(103, "Association", E + 1, E + 2, destRole: "Market", destCard: "0..1");
+        // Ext is an IEC 61850 package of no working group; IEC62325 is WG16's.
+        List<ResultCode> findings = db.Validate(settings: Env.SampleSettings.Replace("WG10", "WG10, Ext"));
 
-        findings.Flags("AS009", new[] { "(Switch/SPS)" }, new[] { "(Breaker/DPC)", "(Switch/PowerTransformer)" });
+        findings.Flags("AS009", new[] { "(Switch/SPS)" }, new[] { "(Breaker/DPC)", "(Switch/PowerTransformer)", "(ExtNode/Market)" });
         findings.Flags("AS017", new[] { "(Breaker/DPC)" }, new[] { "(Breaker/Float)" });
     }
 

@@ -236,16 +236,16 @@ sealed class ModelDb
     }
 
     /// <summary>
-    /// Loads the model and runs every validator as the add-in does, with the sample settings plus
-    /// the given lines.
+    /// Loads the model and runs every validator as the add-in does, with the given settings (the
+    /// sample settings if none) plus the given lines.
     /// </summary>
-    public List<ResultCode> Validate(string moreSettings = "")
+    public List<ResultCode> Validate(string moreSettings = "", string settings = null)
     {
         using (Ui ui = new Ui())
         {
             MemoryRepository memRepo = Repo = Load();
             ValidatorConfig config = new ValidatorConfig();
-            config.LoadValidatorConfiguration(Env.Repository(Env.SAMPLE_DSN, Env.SampleSettings + moreSettings));
+            config.LoadValidatorConfiguration(Env.Repository(Env.SAMPLE_DSN, (settings ?? Env.SampleSettings) + moreSettings));
             Assert.Null(config.CheckParamValuesForExistence(memRepo));
             ValidationManager manager = new ValidationManager(config, memRepo);
             Assert.True(manager.LoadValidators());

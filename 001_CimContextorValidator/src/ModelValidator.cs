@@ -1608,7 +1608,7 @@ namespace CimContextor.Validator
 
                 return OwningWg.WG16;
             }
-            else if (OwningWg.OTHER_CIM.involvedIn(o1, o2) && (OwningWg.WG13.involvedIn(o1, o2) || OwningWg.WG14.involvedIn(o1, o2)) || OwningWg.WG16.involvedIn(o1, o2))
+            else if (OwningWg.OTHER_CIM.involvedIn(o1, o2) && (OwningWg.WG13.involvedIn(o1, o2) || OwningWg.WG14.involvedIn(o1, o2) || OwningWg.WG16.involvedIn(o1, o2)))
             {
 
                 return OwningWg.OTHER_CIM;

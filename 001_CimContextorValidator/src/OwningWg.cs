@@ -258,9 +258,7 @@ namespace CimContextor.Validator
             {
                 return WG16;
             }
-            // The WG16 term without a partner catches WG16 paired with anything not handled above,
-            // such as OTHER_CIM or an IEC61850 group, and gives OTHER_CIM.
-            if ((OTHER_CIM.involvedIn(oneEndOwner, otherEndOwner) && (WG13.involvedIn(oneEndOwner, otherEndOwner) || WG14.involvedIn(oneEndOwner, otherEndOwner))) || WG16.involvedIn(oneEndOwner, otherEndOwner))
+            if (OTHER_CIM.involvedIn(oneEndOwner, otherEndOwner) && (WG13.involvedIn(oneEndOwner, otherEndOwner) || WG14.involvedIn(oneEndOwner, otherEndOwner) || WG16.involvedIn(oneEndOwner, otherEndOwner)))
             {
                 return OTHER_CIM;
             }

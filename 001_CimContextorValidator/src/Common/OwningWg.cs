@@ -238,10 +238,10 @@ namespace CimContextor.Validator.Common
             {
                 return WG16;
             }
-            else if ((OTHER_CIM.InvolvedIn(oneEndOwner, otherEndOwner) &&
+            else if (OTHER_CIM.InvolvedIn(oneEndOwner, otherEndOwner) &&
                     (WG13.InvolvedIn(oneEndOwner, otherEndOwner) ||
-                            WG14.InvolvedIn(oneEndOwner, otherEndOwner))) ||
-                            WG16.InvolvedIn(oneEndOwner, otherEndOwner))
+                            WG14.InvolvedIn(oneEndOwner, otherEndOwner) ||
+                            WG16.InvolvedIn(oneEndOwner, otherEndOwner)))
             {
                 return OTHER_CIM;
             }
