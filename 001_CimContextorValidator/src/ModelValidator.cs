@@ -1069,7 +1069,7 @@ namespace CimContextor.Validator
                     if (!duplicateNames.ContainsKey(name))
                     {
                         // Add first occurence:
-                        List<T> lList = new List<T>() { obj };
+                        List<T> lList = new List<T>() { namesChecker[name] };
                         duplicateNames.Add(name, lList);
                     }
                     // Add all other occurences:
