@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -225,24 +226,29 @@ public class LoaderTests
     }
 
     [Fact]
-    public void FailedClassificationEndsTheRunWithoutReport()
+    public void FailedClassificationOrValidationEndsTheRunWithoutReport()
     {
-        ModelDb db = new ModelDb();
-        db.Attr(100, ModelDb.SWITCH, "untyped");
-        ValidatorConfig config = Config(Env.SampleSettings, out _);
-        MemoryRepository memRepo = db.Load();
-        Assert.Null(config.CheckParamValuesForExistence(memRepo));
-        ValidationManager valManager = new ValidationManager(config, memRepo);
-        bool otherWindows = false;
-        using (Ui ui = new Ui(form => { if (!(form is ProgressInfo)) { otherWindows = true; form.Close(); } }))
+        // An untyped attribute outside an enumeration stops the classification; a class without
+        // a name makes a class rule throw.
+        foreach (var (add, message) in new (Func<ModelDb, ModelDb>, string)[] {
+            (db => db.Attr(100, ModelDb.SWITCH, "untyped"), "On checking KIND of attr untyped: This is not an enum literal"),
+            (db => db.Class(1000, ModelDb.WIRES, ""), "Index was outside the bounds of the array.") })
         {
-            ProgressInfo progInfo = new ProgressInfo();
-            progInfo.ShowProgressInfo(valManager);
-            new ValidationHandler(progInfo, valManager).ValidateModel();
-            ui.PumpUntil(() => ui.Messages.Count > 0);
-            ui.PumpFor(500);
-            Assert.StartsWith("On checking KIND of attr untyped: This is not an enum literal", Assert.Single(ui.Messages));
-            Assert.False(otherWindows);
+            ValidatorConfig config = Config(Env.SampleSettings, out _);
+            MemoryRepository memRepo = add(new ModelDb()).Load();
+            Assert.Null(config.CheckParamValuesForExistence(memRepo));
+            ValidationManager valManager = new ValidationManager(config, memRepo);
+            bool otherWindows = false;
+            using (Ui ui = new Ui(form => { if (!(form is ProgressInfo)) { otherWindows = true; form.Close(); } }))
+            {
+                ProgressInfo progInfo = new ProgressInfo();
+                progInfo.ShowProgressInfo(valManager);
+                new ValidationHandler(progInfo, valManager).ValidateModel();
+                ui.PumpUntil(() => ui.Messages.Count > 0);
+                ui.PumpFor(500);
+                Assert.StartsWith(message, Assert.Single(ui.Messages));
+                Assert.False(otherWindows);
+            }
         }
     }
 }

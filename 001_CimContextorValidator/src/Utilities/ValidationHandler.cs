@@ -62,9 +62,11 @@ namespace CimContextor.Validator.Utilities
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The progress dialog is closed whatever the result. If the work threw or did not
-            // complete, nothing else is shown, because e.Error is never read.
+            // The progress dialog is closed whatever the result. If the work threw, the error is
+            // shown; if it did not complete, nothing else is shown.
             this._progInfo.Dispose();
+            if (e.Error != null)
+                System.Windows.Forms.MessageBox.Show(e.Error.Message + ":\n" + e.Error.StackTrace);
 
             if (this._isCompleted)
             {

@@ -166,6 +166,7 @@ namespace CimContextor.Validator.Validators
                 string msg = e.Message + ":\n" + e.StackTrace;
                 this._logger.Error(msg);
                 System.Windows.Forms.MessageBox.Show(msg);
+                return false;
             }
 
             return true;

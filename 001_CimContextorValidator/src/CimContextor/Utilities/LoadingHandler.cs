@@ -72,6 +72,9 @@ namespace CimContextor.Utilities
             // failed or threw, before validation starts.
             _progInfo.Dispose();
            
+            // A load that threw is reported, and validation does not run.
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message + ":\n" + e.Error.StackTrace);
             // Kör validering
             if (_isCompleted)
             {
