@@ -37,6 +37,14 @@ public class LoaderTests
     public void LoadReadsEveryTableOfTheModel()
     {
         MemoryRepository memRepo = LoadSample();
+        using (Ui ui = new Ui())
+        {
+            // A stop ends the next load only; the load after it reads the model anew.
+            memRepo.Stop();
+            Assert.False(memRepo.Load());
+            Assert.True(memRepo.Load());
+            Assert.Empty(ui.Messages);
+        }
 
         Assert.Equal("Model", memRepo.modelPackage.Name);
         MemPackage wires = memRepo.GetPackages()[3];

@@ -134,6 +134,7 @@ namespace CimToolsUtilities.SQLLoader
             memParameters.Clear();
             memPackages.Clear();
             memTaggedValues.Clear();
+            memTaggedValuesInconsistent.Clear();
             memAttributeTags.Clear();
             memConnectorTags.Clear();
             memOperationTags.Clear();
@@ -330,6 +331,8 @@ namespace CimToolsUtilities.SQLLoader
             {
                 if (dbConnection != null)
                     dbConnection.Close();
+                // A Stop ends the load it interrupts, or the next one when none runs.
+                abortLoading = false;
             }
             // This is reached only when an exception escaped one of the steps. The connection is
             // still closed by the finally block first.
@@ -344,6 +347,7 @@ namespace CimToolsUtilities.SQLLoader
         private void SetProgressPerStep(int step, string text)
         {
             _logger.Debug(text);
+            progress = step;
             progressText = text;
             if (_bgWorker != null)
                 _bgWorker.ReportProgress(step);
@@ -558,8 +562,8 @@ namespace CimToolsUtilities.SQLLoader
                         // For MySQL
                         else
                         {
-                            elem.IsLeaf = ConvertToBool(ReadInt32(reader, 14));
-                            elem.IsRoot = ConvertToBool(ReadInt32(reader, 15));
+                            elem.IsLeaf = !reader.IsDBNull(14) && ConvertToBool(ReadInt32(reader, 14));
+                            elem.IsRoot = !reader.IsDBNull(15) && ConvertToBool(ReadInt32(reader, 15));
                         }
                         elem.ParentID = ReadInt32(reader, 16);
                         elem.Multiplicity = ReadString(reader, 17);
@@ -720,7 +724,7 @@ namespace CimToolsUtilities.SQLLoader
                         // For MySQL
                         else
                         {
-                            opr.IsLeaf = ConvertToBool(ReadInt32(reader, 13));
+                            opr.IsLeaf = !reader.IsDBNull(13) && ConvertToBool(ReadInt32(reader, 13));
                         }
                         if (memStereotypeExs.ContainsKey(opr.MethodGUID))
                         {
