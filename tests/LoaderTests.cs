@@ -139,10 +139,11 @@ public class LoaderTests
 
         props.Set("name", "Other");
         props.Set("count", "3");
+        props.Set("quoted", "'3'");
         props.Save();
         Properties again = new Properties(file);
         again.Reload();
-        Assert.Equal(new Dictionary<string, string> { { "name", "Other" }, { "path", "firstsecond" }, { "count", "3" } }, again.GetAllProperties());
+        Assert.Equal(new Dictionary<string, string> { { "name", "Other" }, { "path", "firstsecond" }, { "count", "3" }, { "quoted", "'3'" } }, again.GetAllProperties());
     }
 
     private static ValidatorConfig Config(string settings, out string file)

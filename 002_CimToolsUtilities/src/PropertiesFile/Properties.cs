@@ -30,7 +30,7 @@ namespace CimToolsUtilities.PropertiesFile
         public Properties(string file)
         {
             if (file == null || file == string.Empty)
-                throw new ArgumentNullException("File name missing!");
+                throw new ArgumentNullException("file", "File name missing!");
 
             filename = file;
         }
@@ -115,9 +115,10 @@ namespace CimToolsUtilities.PropertiesFile
             {
                 foreach (var key in list.Keys.ToArray())
                 {
-                    // Writes each entry as "key = value" ending in "\n". Values are not quoted or
-                    // escaped on output.
-                    Char[] value = (key + " = " + list[key] + "\n").ToCharArray();
+                    // Writes each entry as "key = \"value\"" ending in "\n". The quotes keep the
+                    // value's own quotes, spaces and trailing '\' when it is read back; a '#' or a
+                    // line break in a value is not escaped.
+                    Char[] value = (key + " = \"" + list[key] + "\"\n").ToCharArray();
                     byte[] bytes = System.Text.Encoding.UTF8.GetBytes(value);
                     fs.Write(bytes, 0, bytes.Length);
                 }
@@ -186,7 +187,7 @@ namespace CimToolsUtilities.PropertiesFile
                     if (lineOfText.Contains('='))
                     {
                         // that is new key so save the key and value into our list
-                        if (fieldKey.Length > 0 && fieldValue.Length > 0)
+                        if (fieldKey.Length > 0)
                         {
                             try
                             {
@@ -224,7 +225,7 @@ namespace CimToolsUtilities.PropertiesFile
             /**
              * If we are at the end of our file, then we have to check, if the key value pair was not added to the list
              */
-            if (fieldKey.Length > 0 && fieldValue.Length > 0)
+            if (fieldKey.Length > 0)
             {
                 try
                 {
