@@ -237,8 +237,15 @@ namespace CimContextor.Validator
 
         public override string ToString()
         {
-            // List.ToString prints the type name, not the terms it holds.
-            return _inputName + " = " + _decomposedTerms.ToString();
+            string terms = "";
+            foreach (NorberelDictionary<string, string> term in _decomposedTerms)
+            {
+                foreach (KeyValuePair<string, string> pair in term)
+                {
+                    terms += (terms.Length > 0 ? ", " : "") + pair.Key + "=" + pair.Value;
+                }
+            }
+            return _inputName + " = [" + terms + "]";
         }
     }
 }

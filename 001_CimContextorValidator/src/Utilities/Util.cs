@@ -50,7 +50,7 @@ namespace CimContextor.Validator.Utilities
     {
       if( arg == null )
       {
-        throw new NullReferenceException(string.Format("Argument '%s' cannot be null.", name));
+        throw new NullReferenceException(string.Format("Argument '{0}' cannot be null.", name));
       }
     }
 
@@ -76,7 +76,7 @@ namespace CimContextor.Validator.Utilities
         if( arg[i] == null )
         {
           throw new NullReferenceException(string.Format(
-            "Argument %s[%d] is null.", name, i));
+            "Argument {0}[{1}] is null.", name, i));
         }
       }
     }
@@ -204,7 +204,7 @@ namespace CimContextor.Validator.Utilities
       EnsureNotNull(arg, name);
       if( arg.Count <= 0 )
       {
-        throw new System.ArgumentException(string.Format("Argument '%s' cannot be empty.", name));
+        throw new System.ArgumentException(string.Format("Argument '{0}' cannot be empty.", name));
       }
     }
 
@@ -214,7 +214,7 @@ namespace CimContextor.Validator.Utilities
       EnsureNotNull(arg, name);
       if( arg.Length == 0 )
       {
-        throw new System.ArgumentException(string.Format("Argument '%s' cannot be empty.", name));
+        throw new System.ArgumentException(string.Format("Argument '{0}' cannot be empty.", name));
       }
     }
 
@@ -224,7 +224,7 @@ namespace CimContextor.Validator.Utilities
       EnsureNotNull(arg, name);
       if( arg.Length == 0 )
       {
-        throw new System.ArgumentException(string.Format("Argument '%s' cannot be empty.", name));
+        throw new System.ArgumentException(string.Format("Argument '{0}' cannot be empty.", name));
       }
     }
 
