@@ -64,18 +64,16 @@ namespace CimToolsUtilities.SQLLoader
         // list of attribute constraints
         private List<MemAttributeConstraint> memAttributeConstraints = new List<MemAttributeConstraint>();
 
-        /// <summary>
-        /// Despite the name, the key is the GUID and the value is the numeric ID.
-        /// </summary>
-        private Dictionary<string, long> elementGuidsByIds = new Dictionary<string, long>();
-        private Dictionary<string, long> attributeGuidsByIds = new Dictionary<string, long>();
-        private Dictionary<string, long> operationGuidsByIds = new Dictionary<string, long>();
-        private Dictionary<string, long> connectorGuidsByIds = new Dictionary<string, long>();
+        // key = GUID, value = ID
+        private Dictionary<string, long> elementIdsByGuid = new Dictionary<string, long>();
+        private Dictionary<string, long> attributeIdsByGuid = new Dictionary<string, long>();
+        private Dictionary<string, long> operationIdsByGuid = new Dictionary<string, long>();
+        private Dictionary<string, long> connectorIdsByGuid = new Dictionary<string, long>();
 
         /// <summary>
         /// The key is a parent package ID, and the value lists the IDs of its direct children.
         /// </summary>
-        private Dictionary<long, List<long>> packageIdByParentIds = new Dictionary<long, List<long>>();
+        private Dictionary<long, List<long>> packageIdsByParentId = new Dictionary<long, List<long>>();
 
         private bool abortLoading = false;
         private int progress = 0;
@@ -142,12 +140,12 @@ namespace CimToolsUtilities.SQLLoader
             memStereotypeExs.Clear();
             memAttributeConstraints.Clear();
 
-            elementGuidsByIds.Clear();
-            attributeGuidsByIds.Clear();
-            operationGuidsByIds.Clear();
-            connectorGuidsByIds.Clear();
+            elementIdsByGuid.Clear();
+            attributeIdsByGuid.Clear();
+            operationIdsByGuid.Clear();
+            connectorIdsByGuid.Clear();
 
-            packageIdByParentIds.Clear();
+            packageIdsByParentId.Clear();
         }
 
 
@@ -591,7 +589,7 @@ namespace CimToolsUtilities.SQLLoader
                         // Both Add calls throw on a duplicate Object_ID or ea_guid. The catch then
                         // stops element loading, so the remaining rows are never read.
                         memElements.Add(elem.ElementID, elem);
-                        elementGuidsByIds.Add(elem.ElementGUID, elem.ElementID);
+                        elementIdsByGuid.Add(elem.ElementGUID, elem.ElementID);
 
                         // put element into a package, if it is a 'Package' than PDATA1 contains package ID
                         if (!memPackages.ContainsKey(elem.PackageID))
@@ -737,7 +735,7 @@ namespace CimToolsUtilities.SQLLoader
                         // they are indexed by ID and GUID.
                         memElements[opr.ParentID].Operations.Add(opr);
                         memOperations.Add(opr.MethodID, opr);
-                        operationGuidsByIds.Add(opr.MethodGUID, opr.MethodID);
+                        operationIdsByGuid.Add(opr.MethodGUID, opr.MethodID);
                     }
                     catch (Exception e)
                     {
@@ -825,10 +823,10 @@ namespace CimToolsUtilities.SQLLoader
                         else attr.StereotypeEx = "";
 
                         // The attribute is indexed before its owner is checked. An attribute whose
-                        // owner is missing stays in memAttributes and attributeGuidsByIds, and
+                        // owner is missing stays in memAttributes and attributeIdsByGuid, and
                         // loading of the remaining attributes stops.
                         memAttributes.Add(attr.AttributeID, attr);
-                        attributeGuidsByIds.Add(attr.AttributeGUID, attr.AttributeID);
+                        attributeIdsByGuid.Add(attr.AttributeGUID, attr.AttributeID);
 
                         if (!memElements.ContainsKey(attr.ParentID))
                         {
@@ -986,7 +984,7 @@ namespace CimToolsUtilities.SQLLoader
                         memConnectors.Add(conn.ConnectorID, conn);
                         memConnectorEnds.Add(supplierEnd);
                         memConnectorEnds.Add(clientEnd);
-                        connectorGuidsByIds.Add(conn.ConnectorGUID, conn.ConnectorID);
+                        connectorIdsByGuid.Add(conn.ConnectorGUID, conn.ConnectorID);
                     }
                     catch (Exception e)
                     {
@@ -1191,13 +1189,13 @@ namespace CimToolsUtilities.SQLLoader
 
                         // This groups the child package IDs under each parent ID. Root packages
                         // collect under key 0.
-                        if (packageIdByParentIds.ContainsKey(pkg.ParentID))
+                        if (packageIdsByParentId.ContainsKey(pkg.ParentID))
                         {
-                            packageIdByParentIds[pkg.ParentID].Add(pkg.PackageID);
+                            packageIdsByParentId[pkg.ParentID].Add(pkg.PackageID);
                         }
                         else
                         {
-                            packageIdByParentIds.Add(pkg.ParentID, new List<long>() { pkg.PackageID });
+                            packageIdsByParentId.Add(pkg.ParentID, new List<long>() { pkg.PackageID });
                         }
 
                         // get model
@@ -1716,9 +1714,9 @@ namespace CimToolsUtilities.SQLLoader
         /// </summary>
         public MemElement GetElementByGUID(string guid)
         {
-            if (elementGuidsByIds.ContainsKey(guid))
+            if (elementIdsByGuid.ContainsKey(guid))
             {
-                var rightId = elementGuidsByIds[guid];
+                var rightId = elementIdsByGuid[guid];
                 if (memElements.ContainsKey(rightId))
                     return memElements[rightId];
             }
@@ -1728,9 +1726,9 @@ namespace CimToolsUtilities.SQLLoader
 
         public MemAttribute GetAttributeByGUID(string guid)
         {
-            if (attributeGuidsByIds.ContainsKey(guid))
+            if (attributeIdsByGuid.ContainsKey(guid))
             {
-                var rightId = attributeGuidsByIds[guid];
+                var rightId = attributeIdsByGuid[guid];
                 if (memAttributes.ContainsKey(rightId))
                     return memAttributes[rightId];
             }
@@ -1740,9 +1738,9 @@ namespace CimToolsUtilities.SQLLoader
 
         public MemOperation GetOperationByGUID(string guid)
         {
-            if (operationGuidsByIds.ContainsKey(guid))
+            if (operationIdsByGuid.ContainsKey(guid))
             {
-                var rightId = operationGuidsByIds[guid];
+                var rightId = operationIdsByGuid[guid];
                 if (memOperations.ContainsKey(rightId))
                     return memOperations[rightId];
             }
@@ -1752,9 +1750,9 @@ namespace CimToolsUtilities.SQLLoader
 
         public MemConnector GetConnectorByGUID(string guid)
         {
-            if (connectorGuidsByIds.ContainsKey(guid))
+            if (connectorIdsByGuid.ContainsKey(guid))
             {
-                var rightId = connectorGuidsByIds[guid];
+                var rightId = connectorIdsByGuid[guid];
                 if (memConnectors.ContainsKey(rightId))
                     return memConnectors[rightId];
             }
