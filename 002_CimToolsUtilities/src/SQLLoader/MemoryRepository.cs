@@ -918,8 +918,8 @@ namespace CimToolsUtilities.SQLLoader
                         // new MemConnector
                         MemConnector conn = new MemConnector();
                         // new MemConnectorEnd
-                        MemConnectorEnd supplierEnd = new MemConnectorEnd();
-                        MemConnectorEnd clientEnd = new MemConnectorEnd();
+                        MemConnectorEnd sourceEnd = new MemConnectorEnd();
+                        MemConnectorEnd destEnd = new MemConnectorEnd();
                         // set values
                         conn.ConnectorID = ReadInt32(reader, 0);
                         conn.ConnectorGUID = ReadString(reader, 1);
@@ -936,36 +936,33 @@ namespace CimToolsUtilities.SQLLoader
                         conn.SupplierID = ReadInt32(reader, 8);
                         conn.Stereotype = ReadString(reader, 23);
 
-                        supplierEnd.ConnectorID = conn.ConnectorID;
-                        clientEnd.ConnectorID = conn.ConnectorID;
-                        // supplierEnd takes the start object's ID and clientEnd the end object's
-                        // ID. This matches the swapped assignment to conn.ClientEnd and
-                        // conn.SupplierEnd further down.
-                        supplierEnd.ConnectorEndID = conn.ClientID;
-                        clientEnd.ConnectorEndID = conn.SupplierID;
-                        supplierEnd.Role = ReadString(reader, 9);
-                        clientEnd.Role = ReadString(reader, 10);
+                        sourceEnd.ConnectorID = conn.ConnectorID;
+                        destEnd.ConnectorID = conn.ConnectorID;
+                        sourceEnd.ConnectorEndID = conn.ClientID;
+                        destEnd.ConnectorEndID = conn.SupplierID;
+                        sourceEnd.Role = ReadString(reader, 9);
+                        destEnd.Role = ReadString(reader, 10);
 
-                        string supplierNavigable = ReadString(reader, 11);
-                        supplierEnd.Navigable = GetNavigable(supplierNavigable);
-                        string clientNavigable = ReadString(reader, 12);
-                        clientEnd.Navigable = GetNavigable(clientNavigable);
+                        string sourceNavigable = ReadString(reader, 11);
+                        sourceEnd.Navigable = GetNavigable(sourceNavigable);
+                        string destNavigable = ReadString(reader, 12);
+                        destEnd.Navigable = GetNavigable(destNavigable);
 
-                        string supplierVis = ReadString(reader, 13);
-                        supplierEnd.Visibility = GetVisibility(supplierVis);
-                        string clientVis = ReadString(reader, 14);
-                        clientEnd.Visibility = GetVisibility(clientVis);
+                        string sourceVis = ReadString(reader, 13);
+                        sourceEnd.Visibility = GetVisibility(sourceVis);
+                        string destVis = ReadString(reader, 14);
+                        destEnd.Visibility = GetVisibility(destVis);
 
-                        supplierEnd.Stereotype = ReadString(reader, 15);
-                        clientEnd.Stereotype = ReadString(reader, 16);
-                        supplierEnd.RoleNote = ReadString(reader, 17);
-                        clientEnd.RoleNote = ReadString(reader, 18);
-                        supplierEnd.Aggregation = ReadInt32(reader, 19);
-                        clientEnd.Aggregation = ReadInt32(reader, 20);
-                        string supplierCard = ReadString(reader, 21);
-                        supplierEnd.Cardinality = UmlCardinality.Parse(supplierCard);
-                        string clientCard = ReadString(reader, 22);
-                        clientEnd.Cardinality = UmlCardinality.Parse(clientCard);
+                        sourceEnd.Stereotype = ReadString(reader, 15);
+                        destEnd.Stereotype = ReadString(reader, 16);
+                        sourceEnd.RoleNote = ReadString(reader, 17);
+                        destEnd.RoleNote = ReadString(reader, 18);
+                        sourceEnd.Aggregation = ReadInt32(reader, 19);
+                        destEnd.Aggregation = ReadInt32(reader, 20);
+                        string sourceCard = ReadString(reader, 21);
+                        sourceEnd.Cardinality = UmlCardinality.Parse(sourceCard);
+                        string destCard = ReadString(reader, 22);
+                        destEnd.Cardinality = UmlCardinality.Parse(destCard);
 
                         if (memStereotypeExs.ContainsKey(conn.ConnectorGUID))
                         {
@@ -973,17 +970,12 @@ namespace CimToolsUtilities.SQLLoader
                         }
                         else conn.StereotypeEx = "";
 
-                        // The end built from the Source columns and holding ClientID
-                        // (Start_Object_ID) is stored as ClientEnd, and the end built from the
-                        // Dest columns and holding SupplierID (End_Object_ID) is stored as
-                        // SupplierEnd. The local names supplierEnd and clientEnd are the reverse
-                        // of the property each object ends up in.
-                        conn.SupplierEnd = clientEnd;
-                        conn.ClientEnd = supplierEnd;
+                        conn.SupplierEnd = destEnd;
+                        conn.ClientEnd = sourceEnd;
 
                         memConnectors.Add(conn.ConnectorID, conn);
-                        memConnectorEnds.Add(supplierEnd);
-                        memConnectorEnds.Add(clientEnd);
+                        memConnectorEnds.Add(sourceEnd);
+                        memConnectorEnds.Add(destEnd);
                         connectorIdsByGuid.Add(conn.ConnectorGUID, conn.ConnectorID);
                     }
                     catch (Exception e)
