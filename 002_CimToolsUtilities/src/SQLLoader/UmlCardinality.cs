@@ -10,8 +10,8 @@ namespace CimToolsUtilities.SQLLoader
     {
         private string _value = "";
 
-        public static UmlCardinality ZERO = new UmlCardinality("1");
-        public static UmlCardinality ONE = new UmlCardinality("0");
+        public static UmlCardinality ZERO = new UmlCardinality("0");
+        public static UmlCardinality ONE = new UmlCardinality("1");
         public static UmlCardinality OPTIONAL_ONE = new UmlCardinality("0..1");
         public static UmlCardinality MANY = new UmlCardinality("*");
         public static UmlCardinality UNDEFINED = new UmlCardinality("");
