@@ -28,7 +28,7 @@ namespace CimToolsUtilities.SQLLoader
                 return;
             string toFind = "@STEREO;Name=";
 
-            string sub = description.Substring(0);
+            string sub = description;
 
             int position = sub.IndexOf(toFind);
 

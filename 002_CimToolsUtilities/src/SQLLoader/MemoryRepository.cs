@@ -444,7 +444,7 @@ namespace CimToolsUtilities.SQLLoader
                 .Append("Description,")         //1
                 .Append("Type") //2
                 .Append(" from t_xref").Append(" where Name = 'Stereotypes'")
-                .ToString(); ;
+                .ToString();
 
             NorberelDbReader reader = dbConnection.GetReader(sql);
             if (reader.HasRows())
@@ -1612,8 +1612,7 @@ namespace CimToolsUtilities.SQLLoader
             // GetMemElementsDictionary, GetPackages, GetMemConnectorEnds, GetDiagrams,
             // GetParameters and the inconsistency getters return the live collections, and changes
             // to those alter the repository.
-            List<MemConnectorTag> list = memConnectorTags.Values.ToList<MemConnectorTag>();
-            return list;
+            return memConnectorTags.Values.ToList<MemConnectorTag>();
         }
 
 
@@ -1622,8 +1621,7 @@ namespace CimToolsUtilities.SQLLoader
         /// </summary>
         public List<MemAttributeTag> GetMemAttributeTags()
         {
-            List<MemAttributeTag> list = memAttributeTags.Values.ToList<MemAttributeTag>();
-            return list;
+            return memAttributeTags.Values.ToList<MemAttributeTag>();
         }
 
 
@@ -1632,8 +1630,7 @@ namespace CimToolsUtilities.SQLLoader
         /// </summary>
         public List<MemTaggedValue> GetMemTaggedValues()
         {
-            List<MemTaggedValue> list = memTaggedValues.Values.ToList<MemTaggedValue>();
-            return list;
+            return memTaggedValues.Values.ToList<MemTaggedValue>();
         }
 
 
