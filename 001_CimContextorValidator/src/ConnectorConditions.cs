@@ -191,11 +191,11 @@ namespace CimContextor.Validator {
             if (!IsAssocKind(conn)) return true;
             OwningWg clientWgOwnership = modelValidator.GetPackageOwnerDic()[client.ContainingPackage.PackageID];
             OwningWg supplierWgOwnership = modelValidator.GetPackageOwnerDic()[supplier.ContainingPackage.PackageID];
-            // client and source in the same WG -> no violation can occur
-            bool clientAndSourceOwnedByTheSameWg = clientWgOwnership == supplierWgOwnership;
+            // client and supplier in the same WG -> no violation can occur
+            bool clientAndSupplierOwnedByTheSameWg = clientWgOwnership == supplierWgOwnership;
             OwningWg assocOwnership = modelValidator.DetermineAssociationOwner(conn);
 
-            if (!clientAndSourceOwnedByTheSameWg) {
+            if (!clientAndSupplierOwnedByTheSameWg) {
                 // When the ends belong to different working groups, the association must be owned
                 // by the client's working group.
                 if (clientWgOwnership != assocOwnership) {
@@ -219,7 +219,7 @@ namespace CimContextor.Validator {
             }
 
             // True if either end is not private.
-            bool indicates = conn.ClientEnd.Visibility != UmlVisibility.PRIVATE ||
+            bool nonPrivateEndExists = conn.ClientEnd.Visibility != UmlVisibility.PRIVATE ||
                             conn.SupplierEnd.Visibility != UmlVisibility.PRIVATE;
             var clientPkg = client.ContainingPackage;
             var supplierPkg = supplier.ContainingPackage;
@@ -228,7 +228,7 @@ namespace CimContextor.Validator {
             // package. If either element is outside it, both ends must be private.
             if (!modelValidator.IsInOrUnderPackage(clientPkg, VALID_PUBLIC_ASSOC) ||
                 !modelValidator.IsInOrUnderPackage(supplierPkg, VALID_PUBLIC_ASSOC)) {
-                if (indicates) {  // one end is not private -> error
+                if (nonPrivateEndExists) {  // one end is not private -> error
                     message = "Connector (" + client.Name + "/" + supplier.Name + ") has ends which are not private.";
                     resultCode = new ResultCode(code, message, Severity.HIGH);
                     return false;
@@ -254,14 +254,13 @@ namespace CimContextor.Validator {
                 // global association or visibility level is the same -> return
                 return true;
             }
-            // Despite the name, this is true when the client end has no role name, meaning that
-            // end is not navigable. The same applies to suppRoleExist below.
-            bool clientRoleExist = conn.ClientEnd.Role == null || !(conn.ClientEnd.Role.Length > 0);
-            bool suppRoleExist = conn.SupplierEnd.Role == null || !(conn.SupplierEnd.Role.Length > 0);
+            // An end without a role name is not navigable.
+            bool clientRoleMissing = conn.ClientEnd.Role == null || !(conn.ClientEnd.Role.Length > 0);
+            bool suppRoleMissing = conn.SupplierEnd.Role == null || !(conn.SupplierEnd.Role.Length > 0);
             // no navigable role -> return
-            if ((clientRoleExist && clientVis == UmlVisibility.PRIVATE &&
+            if ((clientRoleMissing && clientVis == UmlVisibility.PRIVATE &&
                 supplierVis == UmlVisibility.PUBLIC) ||
-                (suppRoleExist && supplierVis == UmlVisibility.PRIVATE &&
+                (suppRoleMissing && supplierVis == UmlVisibility.PRIVATE &&
                 clientVis == UmlVisibility.PUBLIC)) {
                 // private association from public to private -> return
                 return true;
