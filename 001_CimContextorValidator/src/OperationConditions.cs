@@ -61,7 +61,7 @@ namespace CimContextor.Validator
         {
             _logger.Debug("Run OP001.");
 
-            string name = "OP001";
+            string code = "OP001";
 
             String opName = op.Name;
 
@@ -70,7 +70,7 @@ namespace CimContextor.Validator
             if (opName == null || !(opName.Length > 0))
             {
                 message = "Operation with methodID = " + op.MethodID + " has no name.";
-                resultCode = new ResultCode(name, message, Severity.HIGH);
+                resultCode = new ResultCode(code, message, Severity.HIGH);
                 return false;
             }
 
@@ -79,7 +79,7 @@ namespace CimContextor.Validator
             if (Char.IsUpper(opName[0]))
             {
                 message = "Operation " + parent.Name + "." + opName + "()'s name starts with an upper case letter.";
-                resultCode = new ResultCode(name, message, Severity.MEDIUM);
+                resultCode = new ResultCode(code, message, Severity.MEDIUM);
                 return false;
             }
 
@@ -94,7 +94,7 @@ namespace CimContextor.Validator
         {
             _logger.Debug("Run OP002.");
 
-            string name = "OP002";
+            string code = "OP002";
 
             // Determine whether the operation is based on IEC 61850 or CIM.
             Nature nature = modelValidator.GetOperationNature(op);
@@ -119,7 +119,7 @@ namespace CimContextor.Validator
                     if (!stereotypeList.Contains(s))
                     {
                         message = "Operation " + parent.Name + "." + op.Name + "() has invalid stereotype '" + s + "'.";
-                        resultCode = new ResultCode(name, message, Severity.HIGH);
+                        resultCode = new ResultCode(code, message, Severity.HIGH);
                         return false;
                     }
                 }
@@ -136,7 +136,7 @@ namespace CimContextor.Validator
         {
             _logger.Debug("Run OP003.");
 
-            string name = "OP003";
+            string code = "OP003";
 
             // Determine whether the operation is based on IEC 61850 or CIM.
             Nature nature = modelValidator.GetOperationNature(op);
@@ -167,7 +167,7 @@ namespace CimContextor.Validator
                         {
                             // Unlike OP002, the message leaves out the stereotype that failed.
                             message = "Operation " + parent.Name + "." + op.Name + "()'s parameter " + p.Name + " has invalid stereotype.";
-                            resultCode = new ResultCode(name, message, Severity.HIGH);
+                            resultCode = new ResultCode(code, message, Severity.HIGH);
                             return false;
                         }
                     }
@@ -269,7 +269,7 @@ namespace CimContextor.Validator
         {
             _logger.Debug("Run OP006.");
 
-            string name = "OP006";
+            string code = "OP006";
 
             // Determine whether the operation is based on IEC 61850 or CIM.
             Nature nature = modelValidator.GetOperationNature(op);
@@ -277,21 +277,21 @@ namespace CimContextor.Validator
             // Get allowed CIM or IEC61850 tags.
             if (nature == Nature.CIM)
             {
-                string invalidTag = IsValidOpTag(CIM_TAGS, op);
+                string invalidTag = FindInvalidOpTag(CIM_TAGS, op);
                 if (invalidTag != null)
                 {
                     message = "Operation " + parent.Name + "." + op.Name + "() has invalid tag name '" + invalidTag + "'.";
-                    resultCode = new ResultCode(name, message, Severity.HIGH);
+                    resultCode = new ResultCode(code, message, Severity.HIGH);
                     return false;
                 }
             }
             else if (nature == Nature.IEC61850)
             {
-                string invalidTag = IsValidOpTag(IEC61850_TAGS, op);
+                string invalidTag = FindInvalidOpTag(IEC61850_TAGS, op);
                 if (invalidTag != null)
                 {
                     message = "Operation " + parent.Name + "." + op.Name + "() has invalid tag name '" + invalidTag + "'.";
-                    resultCode = new ResultCode(name, message, Severity.HIGH);
+                    resultCode = new ResultCode(code, message, Severity.HIGH);
                     return false;
                 }
             }
@@ -303,7 +303,7 @@ namespace CimContextor.Validator
         /// Returns the first tag name not in the allowed list, or null when all tags are allowed or
         /// the operation has none.
         /// </summary>
-        private string IsValidOpTag(List<string> ALLOWED_TAGS, MemOperation op)
+        private string FindInvalidOpTag(List<string> ALLOWED_TAGS, MemOperation op)
         {
             foreach (MemOperationTag ot in op.TaggedValues)
             {
@@ -320,7 +320,7 @@ namespace CimContextor.Validator
         {
             _logger.Debug("Run OP007.");
 
-            string name = "OP007";
+            string code = "OP007";
 
             // Fetch parameter elements.
             List<MemElement> paramElems = new List<MemElement>();
@@ -358,22 +358,22 @@ namespace CimContextor.Validator
             if (nature == Nature.CIM)
             {
                 // Check each parameter independently with all CIM tag terms.
-                string invalidTag = IsValidOpParamTag(CIM_PARAM_TAGS, paramElems);
+                string invalidTag = FindInvalidOpParamTag(CIM_PARAM_TAGS, paramElems);
                 if (invalidTag != null)
                 {
                     message = "Operation " + parent.Name + "." + op.Name + "()'s parameter has invalid tag name '" + invalidTag + "'.";
-                    resultCode = new ResultCode(name, message, Severity.HIGH);
+                    resultCode = new ResultCode(code, message, Severity.HIGH);
                     return false;
                 }
             }
             else if (nature == Nature.IEC61850)
             {
                 // Check each parameter independently with all IEC61850 tag terms.
-                string invalidTag = IsValidOpParamTag(IEC61850_PARAM_TAGS, paramElems);
+                string invalidTag = FindInvalidOpParamTag(IEC61850_PARAM_TAGS, paramElems);
                 if (invalidTag != null)
                 {
                     message = "Operation " + parent.Name + "." + op.Name + "()'s parameter has invalid tag name '" + invalidTag + "'.";
-                    resultCode = new ResultCode(name, message, Severity.HIGH);
+                    resultCode = new ResultCode(code, message, Severity.HIGH);
                     return false;
                 }
             }
@@ -381,7 +381,7 @@ namespace CimContextor.Validator
             return true;
         }
 
-        private string IsValidOpParamTag(List<string> ALLOWED_TAGS, List<MemElement> paramElems)
+        private string FindInvalidOpParamTag(List<string> ALLOWED_TAGS, List<MemElement> paramElems)
         {
             foreach (MemElement el in paramElems) // Get parameter tag-values, that are relevant.
             {
