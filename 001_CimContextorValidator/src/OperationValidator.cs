@@ -31,25 +31,23 @@ namespace CimContextor.Validator {
                 if (!modelValidator.packageIDsInScope.Contains(elem.ContainingPackage.PackageID)) {
                     continue;
                 }
-                // Looks up the same element as elem above, because both use memOp.ParentID.
-                MemElement memClass = memRepo.GetMemElementById(memOp.ParentID);
-                Assert.Is(opConds.OperationWithLowerCaseName(memOp, memClass))
+                Assert.Is(opConds.OperationWithLowerCaseName(memOp, elem))
                     .WithResultCode(opConds.resultCode).Valid();
-                Assert.Is(opConds.OperationWithAllowedStereotype(memOp, memClass))
+                Assert.Is(opConds.OperationWithAllowedStereotype(memOp, elem))
                     .WithResultCode(opConds.resultCode).Valid();
-                Assert.Is(opConds.OperationParametersWithAllowedStereotype(memOp, memClass))
+                Assert.Is(opConds.OperationParametersWithAllowedStereotype(memOp, elem))
                      .WithResultCode(opConds.resultCode).Valid();
-                Assert.Is(opConds.OperationWithValidReturnType(memOp, memClass))
+                Assert.Is(opConds.OperationWithValidReturnType(memOp, elem))
                     .WithResultCode(opConds.resultCode).Valid();
-                Assert.Is(opConds.OperationWithValidArgType(memOp, memClass))
+                Assert.Is(opConds.OperationWithValidArgType(memOp, elem))
                     .WithResultCode(opConds.resultCode).Valid();
-                Assert.Is(opConds.OperationWithAllowedTagNames(memOp, memClass))
+                Assert.Is(opConds.OperationWithAllowedTagNames(memOp, elem))
                     .WithResultCode(opConds.resultCode).Valid();
-                Assert.Is(opConds.OperationParametersWithAllowedTagNames(memOp, memClass))
+                Assert.Is(opConds.OperationParametersWithAllowedTagNames(memOp, elem))
                     .WithResultCode(opConds.resultCode).Valid();
-                Assert.Is(opConds.OperationValidCharactersInName(memOp, memClass))
+                Assert.Is(opConds.OperationValidCharactersInName(memOp, elem))
                     .WithResultCode(opConds.resultCode).Valid();
-                Assert.Is(opConds.OperationParametersValidCharactersInName(memOp, memClass))
+                Assert.Is(opConds.OperationParametersValidCharactersInName(memOp, elem))
                     .WithResultCode(opConds.resultCode).Valid();
             }
 
