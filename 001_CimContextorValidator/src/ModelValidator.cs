@@ -1583,49 +1583,47 @@ namespace CimContextor.Validator
             // indexer throws for a package that DefineOwner never reached.
             OwningWg ownerClient = GetPackageOwnerDic()[client.ContainingPackage.PackageID];
             OwningWg ownerSupplier = GetPackageOwnerDic()[supplier.ContainingPackage.PackageID];
-            var o1 = ownerClient;
-            var o2 = ownerSupplier;
 
             // The owner dictionary can hold null, because SetDefaultOwner returns null after a
             // failure and that value is then stored for the descendant packages.
-            if (o1 == null || o2 == null) {
+            if (ownerClient == null || ownerSupplier == null) {
                 _logger.Debug("getOwner() called before both ends initialised - returning null.");
                 return null;
             }
 
             // The branches are checked in priority order, and the first pairing that matches
             // decides the owner. Pairs that match none of the rules fall back to OTHER_IEC61850.
-            if (o1 == o2)
+            if (ownerClient == ownerSupplier)
             {
-                return o1;
+                return ownerClient;
             }
-            else if (OwningWg.WG14.involvedIn(o1,o2) && OwningWg.WG13.involvedIn(o1, o2))
+            else if (OwningWg.WG14.involvedIn(ownerClient, ownerSupplier) && OwningWg.WG13.involvedIn(ownerClient, ownerSupplier))
             {
                 return OwningWg.WG14;
             }
-            else if (OwningWg.WG16.involvedIn(o1, o2) && (OwningWg.WG13.involvedIn(o1, o2) || OwningWg.WG14.involvedIn(o1, o2)))
+            else if (OwningWg.WG16.involvedIn(ownerClient, ownerSupplier) && (OwningWg.WG13.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG14.involvedIn(ownerClient, ownerSupplier)))
             {
 
                 return OwningWg.WG16;
             }
-            else if (OwningWg.OTHER_CIM.involvedIn(o1, o2) && (OwningWg.WG13.involvedIn(o1, o2) || OwningWg.WG14.involvedIn(o1, o2) || OwningWg.WG16.involvedIn(o1, o2)))
+            else if (OwningWg.OTHER_CIM.involvedIn(ownerClient, ownerSupplier) && (OwningWg.WG13.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG14.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG16.involvedIn(ownerClient, ownerSupplier)))
             {
 
                 return OwningWg.OTHER_CIM;
             }
-            else if (OwningWg.WG17.involvedIn(o1, o2) && OwningWg.WG10.involvedIn(o1, o2))
+            else if (OwningWg.WG17.involvedIn(ownerClient, ownerSupplier) && OwningWg.WG10.involvedIn(ownerClient, ownerSupplier))
             {
                 return OwningWg.WG17;
             }
-            else if (OwningWg.WG18.involvedIn(o1, o2) && OwningWg.WG10.involvedIn(o1, o2))
+            else if (OwningWg.WG18.involvedIn(ownerClient, ownerSupplier) && OwningWg.WG10.involvedIn(ownerClient, ownerSupplier))
             {
                 return OwningWg.WG18;
             }
-            else if (OwningWg.JWG25.involvedIn(o1, o2) && OwningWg.WG10.involvedIn(o1, o2))
+            else if (OwningWg.JWG25.involvedIn(ownerClient, ownerSupplier) && OwningWg.WG10.involvedIn(ownerClient, ownerSupplier))
             {
                 return OwningWg.JWG25;
             }
-            else if (OwningWg.WG19.involvedIn(o1, o2) && (OwningWg.WG13.involvedIn(o1, o2) || OwningWg.WG14.involvedIn(o1, o2) || OwningWg.WG10.involvedIn(o1, o2) || OwningWg.WG17.involvedIn(o1, o2) || OwningWg.WG18.involvedIn(o1, o2) || OwningWg.JWG25.involvedIn(o1, o2)))
+            else if (OwningWg.WG19.involvedIn(ownerClient, ownerSupplier) && (OwningWg.WG13.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG14.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG10.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG17.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG18.involvedIn(ownerClient, ownerSupplier) || OwningWg.JWG25.involvedIn(ownerClient, ownerSupplier)))
             {
                 return OwningWg.WG19;
             }
