@@ -180,7 +180,7 @@ namespace CimContextor.Validator.Utilities
     public static void 
       EnsureNotEmpty( String arg, String name )
     {
-      CimContextor.Validator.Utilities.Util.EnsureNotNull(arg, name);
+      EnsureNotNull(arg, name);
       if( arg.Trim().Length <= 0 )
       {
         throw new System.ArgumentException(string.Format("Argument '"+name+"' cannot be empty.", name));
@@ -362,10 +362,9 @@ namespace CimContextor.Validator.Utilities
       }
       // HashSet order is not defined, so when several keys map to the value, any one of them may
       // be returned.
-      IEnumerator<K> it = (IEnumerator<K>)keys.GetEnumerator();
+      IEnumerator<K> it = keys.GetEnumerator();
       it.MoveNext();
-      var key = it.Current;
-      return key;
+      return it.Current;
     }
     #endregion
 
