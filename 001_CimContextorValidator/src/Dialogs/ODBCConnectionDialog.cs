@@ -46,7 +46,7 @@ namespace CimContextor.Validator.Dialogs
             comboBoxProjSrc.Items.Add(DEFAULT);
             comboBoxProjSrc.Items.Add(EAPFILE);
             comboBoxProjSrc.Items.Add(DATABASE);
-            comboBoxProjSrc.SelectedIndex = 0;
+            comboBoxProjSrc.SelectedIndex = DEFAULT_IDX;
             // Both buttons stay disabled until a real source is picked.
             buttonContinue.Enabled        =
             buttonTest.Enabled            = false;
@@ -59,9 +59,8 @@ namespace CimContextor.Validator.Dialogs
             NorberelDbConnection norberelConnector = null;  
             try
                 {
-                    // The literals 1 and 2 match EAPFILE_IDX and DATABASE_IDX.
-                    if ( comboBoxProjSrc.SelectedIndex == 1 )   {  norberelConnector = new NorberelDbConnection(true, connString);   }   // EA Project file
-                else    if ( comboBoxProjSrc.SelectedIndex == 2 )   {  norberelConnector = new NorberelDbConnection(false, connString);  }    // Database
+                    if ( comboBoxProjSrc.SelectedIndex == EAPFILE_IDX )   {  norberelConnector = new NorberelDbConnection(true, connString);   }   // EA Project file
+                else    if ( comboBoxProjSrc.SelectedIndex == DATABASE_IDX )   {  norberelConnector = new NorberelDbConnection(false, connString);  }    // Database
                 else    {
                             MessageBox.Show("No valid project source selected!");
                             // The finally block still runs here, with the connector still null.
@@ -91,10 +90,10 @@ namespace CimContextor.Validator.Dialogs
         private string GetConnectionString()
         {
             bool isEAProject = false;
-            if ( comboBoxProjSrc.SelectedIndex == 1 )   { isEAProject = true; }
+            if ( comboBoxProjSrc.SelectedIndex == EAPFILE_IDX )   { isEAProject = true; }
 
-            // Only index 1 builds a project-file string. The placeholder and the database entry
-            // both pass false.
+            // Only the project file entry builds a project-file string. The placeholder and the
+            // database entry both pass false.
             _connHandler.CreateConnString(isEAProject);
 
             return _connHandler.DBConnectionString;
