@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using cc = CimContextor;
-using ct = CimToolsUtilities;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
 using EA;
 using CimToolsUtilities.SQLLoader;
+using CimContextor.Configuration;
 
 namespace CimContextor.Validator.Configuration
 {
@@ -67,7 +66,7 @@ namespace CimContextor.Validator.Configuration
         private EA.Element configElement { get; set; } = null;
         
         private EA.Repository repo = null;
-        private cc.Configuration.ConfigurationManager configManager { get; set; } = null;
+        private ConfigurationManager configManager { get; set; } = null;
         // IEC 61850
         public static List<MemPackage> NATURE_IEC61850_VALUES = new List<MemPackage>();
         public static List<MemPackage> IEC61850_72_PACKAGE_VALUES = new List<MemPackage>();
@@ -134,11 +133,11 @@ namespace CimContextor.Validator.Configuration
             try
             {
                 // Get configuration stuff
-                configManager = cc.Configuration.ConfigurationManager.GetConfigurationManager(repo);
+                configManager = ConfigurationManager.GetConfigurationManager(repo);
                 // The element is looked up by package and element name; LoadConfiguration reads
                 // its Notes right away, so a failure here skips loading and leaves the current
                 // items as they were.
-                this.configElement = configManager.GetConfigElement(cc.Configuration.ConfigurationManager.CONFIG_PACKAGE,
+                this.configElement = configManager.GetConfigElement(ConfigurationManager.CONFIG_PACKAGE,
                     CONFIG_ELEMENT);
                 LoadConfiguration(configElement);
             }
@@ -324,8 +323,8 @@ namespace CimContextor.Validator.Configuration
             {
                 try
                 {
-                    configManager = cc.Configuration.ConfigurationManager.GetConfigurationManager(repo);
-                    this.configElement = configManager.GetConfigElement(cc.Configuration.ConfigurationManager.CONFIG_PACKAGE,
+                    configManager = ConfigurationManager.GetConfigurationManager(repo);
+                    this.configElement = configManager.GetConfigElement(ConfigurationManager.CONFIG_PACKAGE,
                         CONFIG_ELEMENT);
                 }
                 catch (Exception ex)
@@ -432,11 +431,11 @@ namespace CimContextor.Validator.Configuration
             // if it is a scope package itself or lies under one.
             if (SCOPE_VALUES.Count > 0)
             {
-                foreach (MemPackage elem in SCOPE_VALUES)
+                foreach (MemPackage scopePackage in SCOPE_VALUES)
                 {
-                    if (elem.PackageID == pack.PackageID)
+                    if (scopePackage.PackageID == pack.PackageID)
                         return true;
-                    if (elem.IsUnderPackageContained(pack.PackageID))
+                    if (scopePackage.IsUnderPackageContained(pack.PackageID))
                         return true;
                 }
                 return false;

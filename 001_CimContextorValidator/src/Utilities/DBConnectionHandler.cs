@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using EA;
-using ol = System.Collections;
 using System.Text;
 
 namespace CimContextor.Validator.Utilities

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using v = CimContextor.Validator.Validators;
-using cfg = CimContextor.Validator.Configuration;
-using diag = System.Diagnostics;
-using df = CimContextor.Validator.Dialogs;
-using xml = System.Xml;
-using err = CimContextor.Validator.Error;
+using CimContextor.Validator.Validators;
+using CimContextor.Validator.Dialogs;
+using CimContextor.Validator.Error;
 
 using EA;
 
@@ -13,12 +10,12 @@ namespace CimContextor.Validator.Utilities
 {
     public class ValidationHandler
     {
-        private df.ProgressInfo _progInfo;
-        private v.ValidationManager _valManager;
+        private ProgressInfo _progInfo;
+        private ValidationManager _valManager;
         private bool _isCompleted = false;
         private BackgroundWorker worker = null;
 
-        public ValidationHandler(df.ProgressInfo progInfo, v.ValidationManager valManager)
+        public ValidationHandler(ProgressInfo progInfo, ValidationManager valManager)
         {
             this._progInfo = progInfo;
             this._valManager = valManager;
@@ -70,11 +67,11 @@ namespace CimContextor.Validator.Utilities
 
             if (this._isCompleted)
             {
-                List<err.ResultCode> resCodes = this._valManager.resultCodes;
+                List<ResultCode> resCodes = this._valManager.resultCodes;
                 if (resCodes.Count > 0)
                 {
-                    df.ReportDialog reportDialog =
-                        new df.ReportDialog(resCodes);
+                    ReportDialog reportDialog =
+                        new ReportDialog(resCodes);
                     reportDialog.ShowDialog();
                     reportDialog.Dispose();
                 }
