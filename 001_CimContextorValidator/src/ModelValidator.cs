@@ -694,12 +694,12 @@ namespace CimContextor.Validator
 
         private bool Has61850StereotypesOtherThanInfDeprAdminStatistics(MemElement elem)
         {
-            List<string> toCollect = new List<string>();
-            toCollect.Add(UmlStereotype.INFORMATIVE);
-            toCollect.Add(UmlStereotype.DEPRECATED);
+            List<string> toIgnore = new List<string>();
+            toIgnore.Add(UmlStereotype.INFORMATIVE);
+            toIgnore.Add(UmlStereotype.DEPRECATED);
             // The tokens are compared exactly as split on ",", without trimming. Informative and
             // deprecated are ignored, but any other stereotype counts.
-            List<string> stereoExToks = GetTokensOtherThan(elem.StereotypeEx, toCollect);
+            List<string> stereoExToks = GetTokensOtherThan(elem.StereotypeEx, toIgnore);
             // The admin and statistics test looks at Stereotype, not StereotypeEx. It is a
             // substring match, so any stereotype text containing either word excludes the element.
             return stereoExToks.Count > 0 && !(elem.Stereotype.Contains(UmlStereotype.ADMIN) || elem.Stereotype.Contains(UmlStereotype.STATISTICS));
