@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
 # Starts the repository database on this machine: a PostgreSQL server of its own on the port
-# that 002_CimToolsUtilities/sql/odbc.ini names, with the database "cimvalidator" holding the
+# that CimToolsUtilities/sql/odbc.ini names, with the database "cimvalidator" holding the
 # schema and the sample model, and "cimvalidator_rules" holding the schema alone. Run again, it
 # keeps the server and loads both databases anew.
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
-port=$(sed -n 's/^Port *= *//p' "$root/002_CimToolsUtilities/sql/odbc.ini")
+port=$(sed -n 's/^Port *= *//p' "$root/CimToolsUtilities/sql/odbc.ini")
 bin=/usr/lib/postgresql/15/bin
 data=${CIMVALIDATOR_PGDATA:-/tmp/cimvalidator-pg}
 
@@ -26,6 +26,6 @@ export PGOPTIONS='-c client_min_messages=warning'
 psql=(psql -h localhost -p "$port" -U postgres -q -v ON_ERROR_STOP=1)
 for db in cimvalidator cimvalidator_rules; do
     "${psql[@]}" -d postgres -c "DROP DATABASE IF EXISTS $db" -c "CREATE DATABASE $db"
-    "${psql[@]}" -d "$db" -f "$root/002_CimToolsUtilities/sql/repository.sql"
+    "${psql[@]}" -d "$db" -f "$root/CimToolsUtilities/sql/repository.sql"
 done
 "${psql[@]}" -d cimvalidator -f "$root/stubs/sample-model.sql"

@@ -5,5 +5,5 @@ set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 dotnet build "$root/stubs/Host/Host.csproj" -nologo -v q
 bash "$root/stubs/db.sh"
-export ODBCINI="$root/002_CimToolsUtilities/sql/odbc.ini" MONO_IOMAP=all
+export ODBCINI="$root/CimToolsUtilities/sql/odbc.ini" MONO_IOMAP=all
 exec mono "$root/stubs/Host/bin/Debug/net48/Host.exe" cimvalidator "$root/stubs/sample-settings.txt"

@@ -4,5 +4,5 @@
 set -euo pipefail
 root=$(cd "$(dirname "$0")/.." && pwd)
 bash "$root/stubs/db.sh"
-export ODBCINI="$root/002_CimToolsUtilities/sql/odbc.ini" MONO_IOMAP=all
+export ODBCINI="$root/CimToolsUtilities/sql/odbc.ini" MONO_IOMAP=all
 xvfb-run -a dotnet test "$root/CimContextorValidator.slnx" -nologo
