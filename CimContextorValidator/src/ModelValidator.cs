@@ -1591,43 +1591,7 @@ namespace CimContextor.Validator
                 return null;
             }
 
-            // The branches are checked in priority order, and the first pairing that matches
-            // decides the owner. Pairs that match none of the rules fall back to OTHER_IEC61850.
-            if (ownerClient == ownerSupplier)
-            {
-                return ownerClient;
-            }
-            else if (OwningWg.WG14.involvedIn(ownerClient, ownerSupplier) && OwningWg.WG13.involvedIn(ownerClient, ownerSupplier))
-            {
-                return OwningWg.WG14;
-            }
-            else if (OwningWg.WG16.involvedIn(ownerClient, ownerSupplier) && (OwningWg.WG13.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG14.involvedIn(ownerClient, ownerSupplier)))
-            {
-
-                return OwningWg.WG16;
-            }
-            else if (OwningWg.OTHER_CIM.involvedIn(ownerClient, ownerSupplier) && (OwningWg.WG13.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG14.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG16.involvedIn(ownerClient, ownerSupplier)))
-            {
-
-                return OwningWg.OTHER_CIM;
-            }
-            else if (OwningWg.WG17.involvedIn(ownerClient, ownerSupplier) && OwningWg.WG10.involvedIn(ownerClient, ownerSupplier))
-            {
-                return OwningWg.WG17;
-            }
-            else if (OwningWg.WG18.involvedIn(ownerClient, ownerSupplier) && OwningWg.WG10.involvedIn(ownerClient, ownerSupplier))
-            {
-                return OwningWg.WG18;
-            }
-            else if (OwningWg.JWG25.involvedIn(ownerClient, ownerSupplier) && OwningWg.WG10.involvedIn(ownerClient, ownerSupplier))
-            {
-                return OwningWg.JWG25;
-            }
-            else if (OwningWg.WG19.involvedIn(ownerClient, ownerSupplier) && (OwningWg.WG13.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG14.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG10.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG17.involvedIn(ownerClient, ownerSupplier) || OwningWg.WG18.involvedIn(ownerClient, ownerSupplier) || OwningWg.JWG25.involvedIn(ownerClient, ownerSupplier)))
-            {
-                return OwningWg.WG19;
-            }
-            return OwningWg.OTHER_IEC61850;
+            return OwningWg.determineAssociationOwner(ownerClient, ownerSupplier);
         }
 
         public MemPackage GetModel(MemPackage pack)
